@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ActivePlayer
+{
+    public int controller_id;
+    public bool using_controller;
+    public HeroType hero;
+    public CostumeType costume;
+}

@@ -1,0 +1,9 @@
+/*
+ * Declares a component class with no fields or methods.
+ */
+using UnityEngine;
+
+
+public class script_weaponUpgradeUI : MonoBehaviour
+{
+}
