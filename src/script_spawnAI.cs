@@ -1,22 +1,27 @@
 /*
  * Cycles the game between intermissions and enemy waves, using a string state checked each frame.
- * INTERMISSION counts down, and Return skips it. PREWAVE clears Globals.intermission. WAVE ticks a
+ * INTERMISSION counts down on the wave counter, and Return, or every player being ready, skips it.
+ * PREWAVE clears Globals.intermission, closes the stores, shows the wave number, starts the round
+ * music and fills the chunk arrays from that wave's definition (the last one repeats). WAVE ticks a
  * timer per chunk slot and spawns that slot's enemies at random Spawner-tagged points until every
  * slot's count is used up. Once all chunks have spawned and no Enemy-tagged objects remain,
- * resetValues empties the chunk arrays, destroys Ramrods, respawns dead players and returns to
- * intermission.
+ * resetValues shows the flawless banner if nobody was hurt, plays the end music, empties the chunk
+ * arrays, destroys Ramrods, respawns dead players and returns to intermission. Wave 14 is the boss
+ * wave where a boss is set: its intro spawns the boss, and it ends only when the boss is killed, with
+ * the kill animation, whose end fades the won level back to the hub.
  */
 using UnityEngine;
 using UnityEngine.UI;
 
-public class script_waveController : MonoBehaviour
+public class script_spawnAI : MonoBehaviour
 {
     public Text debug;
     
     private string state = "INTERMISSION";
     private Globals global;
+    private script_musicControl musicControl;
     private GameObject[] spawnPoints;
-    private int waveCount;
+    public int currentWave;
 
     private float intermissionTimeMax = 60;
     /// <summary>
@@ -38,6 +43,17 @@ public class script_waveController : MonoBehaviour
     private float[] chunkTimerMax;
     private float[] chunkTimer;
     private bool spawnedAll = false;
+    [SerializeField] WaveDefinition[] waves;
+    #endregion
+
+    #region Boss Settings
+    private int bossWave = 14;
+    [SerializeField] GameObject boss;
+    [SerializeField] Vector3 bossPosition;
+    [SerializeField] GameObject bossIntro;
+    [SerializeField] GameObject bossKillAnimation;
+    [HideInInspector] public GameObject bossObject;
+    private bool bossSpawned;
     #endregion
 
     private void Awake()
@@ -47,6 +63,7 @@ public class script_waveController : MonoBehaviour
         // Spawner-tagged objects are gathered only here, so spawners that appear later are never
         // used.
         spawnPoints = GameObject.FindGameObjectsWithTag("Spawner");
+        musicControl = FindObjectOfType<script_musicControl>();
     }
     // Start is called before the first frame update
     void Start()
@@ -73,6 +90,11 @@ public class script_waveController : MonoBehaviour
             // frame.
             intermissionTime = 0f;
         }
+        if (global.player_readyForWave.Length > 0 && System.Array.TrueForAll(global.player_readyForWave, ready => ready))
+        {
+            intermissionTime = 0f;
+        }
+        global.hud_displayIntermissionTime(Mathf.RoundToInt(intermissionTime));
         if (intermissionTime > 0)
         {
             intermissionTime -= Time.deltaTime;
@@ -85,6 +107,32 @@ public class script_waveController : MonoBehaviour
     void state_prewave()
     {
         global.intermission = false;
+        global.resetPlayerReady();
+        global.CloseAllStores();
+        global.flawlessRound = true;
+        global.hud_displayWaveCount(currentWave + 1);
+
+        WaveDefinition wave = waves[Mathf.Min(currentWave, waves.Length - 1)];
+        enemyObject = wave.enemyObject;
+        chunkCount = (int[])wave.chunkCount.Clone();
+        chunkSize = wave.chunkSize;
+        chunkTimerMin = wave.chunkTimerMin;
+        chunkTimerMax = wave.chunkTimerMax;
+        chunkTimer = new float[chunkCount.Length];
+
+        if (currentWave + 1 == bossWave && boss != null)
+        {
+            // The intro spawns the boss when its animation ends and plays the round music then.
+            global.boss_inBossFight = true;
+            script_bossIntro intro = Instantiate(bossIntro).GetComponent<script_bossIntro>();
+            intro.bossObject = boss;
+            intro.bossPosition = bossPosition;
+            intro.spawnAIReference = this;
+        }
+        else
+        {
+            musicControl.PlayRoundMusic();
+        }
         state = "WAVE";
     }
     void state_wave()
@@ -136,7 +184,13 @@ public class script_waveController : MonoBehaviour
             spawnedAll = true;
         }
 
-        if (spawnedAll)
+        if (global.boss_inBossFight)
+        {
+            // The boss wave ends only when the boss that its intro spawned is gone.
+            if (bossObject != null) bossSpawned = true;
+            else if (bossSpawned) bossKilled();
+        }
+        else if (spawnedAll)
         {
             // The wave ends only when all chunks have spawned and no Enemy-tagged object remains.
             if (GameObject.FindGameObjectsWithTag("Enemy").Length == 0)
@@ -150,8 +204,13 @@ public class script_waveController : MonoBehaviour
 
     void resetValues()
     {
-        // With these empty arrays, the next WAVE state sets spawnedAll on its first frame and ends
-        // as soon as no enemies remain.
+        if (global.flawlessRound)
+        {
+            global.flawlessVictory();
+        }
+        musicControl.PlayRoundEndMusic();
+
+        // PREWAVE fills these again from the next wave's definition.
         enemyObject = new GameObject[0];
         chunkSize = new int[0];
         chunkTimerMin = new float[0];
@@ -164,7 +223,7 @@ public class script_waveController : MonoBehaviour
         destroyRamrods();
 
         // Later intermissions reset to the 60-second max instead of the first 180.
-        waveCount += 1;
+        currentWave += 1;
         intermissionTime = intermissionTimeMax;
         global.intermission = true;
 
@@ -175,21 +234,55 @@ public class script_waveController : MonoBehaviour
 
     void spawnChunk(int slot)
     {
-        // Spawns chunkSize[slot] enemies, each at its own random spawner, so several may share a
-        // point.
-        for (int i = chunkSize[slot]; i > 0; i--)
+        externalSpawnEnemy(enemyObject[slot], chunkSize[slot]);
+        chunkCount[slot]-= 1;
+        // The next delay is a random float between min and max inclusive; min 2 and max 5 waits 2
+        // to 5 seconds.
+        chunkTimer[slot] = Random.Range(chunkTimerMin[slot], chunkTimerMax[slot]);
+    }
+
+    public void externalSpawnEnemy(GameObject enemy, int count)
+    {
+        // Spawns count enemies, each at its own random spawner, so several may share a point.
+        for (int i = count; i > 0; i--)
         {
             int randomNumber = Random.Range(0, spawnPoints.Length);
             Vector3 spawnPosition = spawnPoints[randomNumber].transform.position;
             Quaternion spawnRotation = Quaternion.Euler(0f, 0, 0f);
 
-            Instantiate(enemyObject[slot], spawnPosition, spawnRotation);
-            Debug.Log("Created " + enemyObject[slot].name);
+            Instantiate(enemy, spawnPosition, spawnRotation);
+            Debug.Log("Created " + enemy.name);
         }
-        chunkCount[slot]-= 1;
-        // The next delay is a random float between min and max inclusive; min 2 and max 5 waits 2
-        // to 5 seconds.
-        chunkTimer[slot] = Random.Range(chunkTimerMin[slot], chunkTimerMax[slot]);
+    }
+
+    void bossKilled()
+    {
+        state = "BOSS KILLED";
+        Instantiate(bossKillAnimation).GetComponent<script_bossIntro>().spawnAIReference = this;
+    }
+
+    public void BossKilledAnimationEnd()
+    {
+        // The level is won.
+        global.FadeToBlack();
+    }
+
+    /// <summary>
+    /// All players died in the boss fight: clears the enemies and the boss, revives the players and
+    /// starts the given wave again. Removing the boss here is not a kill.
+    /// </summary>
+    public void WaveRestart(int wave)
+    {
+        foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+        {
+            Destroy(enemy);
+        }
+        if (bossObject != null) Destroy(bossObject);
+        bossSpawned = false;
+        destroyRamrods();
+        global.SpawnDeadPlayers();
+        currentWave = wave - 1;
+        state = "PREWAVE";
     }
 
     void destroyRamrods()
@@ -202,4 +295,14 @@ public class script_waveController : MonoBehaviour
             item.GetComponent<script_ramrod>().destroySelf();
         }
     }
+}
+
+[System.Serializable]
+public class WaveDefinition
+{
+    public GameObject[] enemyObject;
+    public int[] chunkCount;
+    public int[] chunkSize;
+    public float[] chunkTimerMin;
+    public float[] chunkTimerMax;
 }
