@@ -301,6 +301,9 @@ public class Globals : MonoBehaviour
         }
 
 
+        reference_store = GameObject.Find("Store");
+        SetStoreReferenceForAllPlayers();
+
         hud_waveCounterObject = GameObject.Find("Wave Counter");
         hud_waveCounter = hud_waveCounterObject.GetComponent<TextMeshProUGUI>();
 

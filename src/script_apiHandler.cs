@@ -6,7 +6,7 @@ using System.Text;
 
 public class script_apiHandler : MonoBehaviour
 {
-    string host = "https://game-reporting.example";
+    [SerializeField] string host = "https://game-reporting.example";
 
     void Awake()
     {

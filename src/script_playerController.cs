@@ -368,7 +368,8 @@ public class script_playerController : MonoBehaviour {
     }
     private void storeInteraction() {
         float distToStore = Vector3.Distance(transform.position, storeReference.transform.position);
-        if (input.a_pressed[controllerID] && distToStore < 1f && !global.store_open[playerID]) {
+        store_closeEnough = distToStore < 1f;
+        if (input.a_pressed[controllerID] && store_closeEnough && !global.store_open[playerID]) {
             global.OpenStore(playerID);
         }
     }
