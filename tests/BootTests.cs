@@ -1,0 +1,26 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BootTests : GameTest
+{
+    [Fact]
+    public void BootRegistersTheControllersCopiesTheBlankSaveAndLoadsTheHubAfterSevenSeconds()
+    {
+        Run(1);
+        Assert.NotNull(State.InputController);
+        Assert.NotNull(State.AudioController);
+        Assert.NotNull(State.Debugger);
+        Assert.NotNull(State.StoreUI);
+        Assert.Equal(5, State.StoreColorSets.Length);
+        Assert.NotNull(State.UiPrimary);
+        string save = File.ReadAllText(Application.persistentDataPath + "/gameSave.json");
+        Assert.Equal(JsonUtility.ToJson(State.BlankSave), save);
+        Assert.Equal("studio_title", SceneManager.GetActiveScene().name);
+
+        Run(6.2f);
+        Assert.Equal("map_hub", SceneManager.GetActiveScene().name);
+        Assert.NotNull(State.InputController);
+    }
+}
