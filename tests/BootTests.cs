@@ -23,4 +23,14 @@ public class BootTests : GameTest
         Assert.Equal("map_hub", SceneManager.GetActiveScene().name);
         Assert.NotNull(State.InputController);
     }
+
+    [Fact]
+    public void BootKeepsAnExistingSave()
+    {
+        var save = JsonUtility.FromJson<GameSave>(File.ReadAllText(Application.streamingAssetsPath + "/gameSave.json"));
+        save.heroRank[0] = 3;
+        File.WriteAllText(Application.persistentDataPath + "/gameSave.json", JsonUtility.ToJson(save));
+        Run(0.1f);
+        Assert.Equal(3, new SaveManager().CurrentSave().heroRank[0]);
+    }
 }

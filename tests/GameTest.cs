@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +53,20 @@ public abstract class GameTest : IDisposable
         Input.SetAxis(axis, 0);
         Run(0.1f);
     }
+
+    // Changes the save on disk (it exists from the boot scene's first frame on).
+    protected static void EditSave(Action<GameSave> edit)
+    {
+        var saves = new SaveManager();
+        GameSave save = saves.CurrentSave();
+        edit(save);
+        saves.SaveGame(save);
+    }
+
+    // How many times the audio controller's sources played the clip as a one-shot.
+    protected static int Played(AudioClip clip) => State.AudioController.GetComponents<AudioSource>().Sum(s => s.oneShots.Count(c => c == clip));
+
+    protected static TextMeshProUGUI Text(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>();
 
     // Boots into the hub and joins the given pads there.
     protected static void JoinHub(params int[] pads)
