@@ -212,8 +212,7 @@ public class AudioController : MonoBehaviour
             return;
         }
 
-        // Range(0, 4) yields indices 0 to 3, so only the pitches 0.9, 0.95, 1 and 1.05 are picked.
-        int random = Random.Range(0, 4);
+        int random = Random.Range(0, 5);
         sfx_pitched_random[random].PlayOneShot(clip);
     }
 
