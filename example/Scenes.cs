@@ -513,6 +513,15 @@ public static class Scenes
         Make("Studio Title").AddComponent<script_studioTitle>();
     }
 
+    // The old map screen is in no scene: a host that shows it builds it after boot (it reads every
+    // pad and loads a map on A, so it must not share a scene with the hub).
+    public static script_mapSelect_old BuildOldMapSelect()
+    {
+        Make("Fade To Black").AddComponent<Image>();
+        var screen = Make("Old Map Select").AddComponent<script_mapSelect_old>();
+        return Wire(screen, ("planetObjects", Resources.LoadAll<MapType>("Maps").Length));
+    }
+
     static void BuildLevel(string scene)
     {
         bool hub = scene == "map_hub";
