@@ -8,11 +8,13 @@ public class HeroRankTests : GameTest
     [Fact]
     public void ExperienceEarnedInALevelGoesToEachPresentHeroAndRanksThemUpOnTheNextLoad()
     {
-        JoinHub(1, 2);
+        JoinHub(1, 2, 3);
         State.ActivePlayers[1].hero = Global.lib_heroes[1];
         Input.SetAxis("Horizontal 2", 1);
+        Input.SetAxis("Horizontal 3", 1);
         Hold("Horizontal 1", 1, 1);
         Input.SetAxis("Horizontal 2", 0);
+        Input.SetAxis("Horizontal 3", 0);
         Press("A 1");
         Press("A 1");
         Run(2);
