@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -59,13 +60,35 @@ public abstract class GameTest : IDisposable
         foreach (int pad in pads) Press("A " + pad);
     }
 
-    // Joins pad 1 in the hub, walks to Map Select and picks the first map.
-    protected static void EnterLevel()
+    // Joins pads 1 to count in the hub, walks them to Map Select and pad 1 picks the first map.
+    protected static void EnterLevel(int count = 1)
     {
-        JoinHub(1);
+        JoinHub(Enumerable.Range(1, count).ToArray());
+        for (int pad = 2; pad <= count; pad++) Input.SetAxis("Horizontal " + pad, 1);
         Hold("Horizontal 1", 1, 1);
+        for (int pad = 2; pad <= count; pad++) Input.SetAxis("Horizontal " + pad, 0);
         Press("A 1");
         Press("A 1");
         Run(2);
+    }
+
+    // Puts an enemy from the example's prefabs at (x, z) once its Start has run (Start moves it at random).
+    protected static script_enemy Enemy(float x, float z = 0, string prefab = "Melee Enemy")
+    {
+        GameObject enemy = UnityEngine.Object.Instantiate(Scenes.prefabs[prefab]);
+        Run(0.02f);
+        enemy.transform.position = new Vector3(x, 0.25f, z);
+        return enemy.GetComponent<script_enemy>();
+    }
+
+    // Hands pad 1's player a weapon in its selected slot, with a full clip.
+    protected static void Give(string weapon) => Global.players[0].receiveWeapon(Resources.Load<WeaponType>("Weapons/" + weapon));
+
+    // Turns pad 1's aim with the right stick toward (x, z) on the ground.
+    protected static void Aim(float x, float z)
+    {
+        Input.SetAxis("RHorizontal 1", x);
+        Input.SetAxis("RVertical 1", -z);
+        Run(0.3f);
     }
 }
