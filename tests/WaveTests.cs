@@ -17,8 +17,9 @@ public class WaveTests : GameTest
             GameObject enemy = Enemies.OrderBy(e => Vector3.Distance(e.transform.position, p)).FirstOrDefault();
             if (enemy != null)
             {
-                Input.SetAxis("RHorizontal 1", enemy.transform.position.x - p.x);
-                Input.SetAxis("RVertical 1", p.z - enemy.transform.position.z);
+                Vector3 aim = (enemy.transform.position - p).normalized;
+                Input.SetAxis("RHorizontal 1", aim.x);
+                Input.SetAxis("RVertical 1", -aim.z);
             }
             Engine.Step(Scenes.FrameTime);
         }
@@ -79,5 +80,20 @@ public class WaveTests : GameTest
         Assert.True(Global.playerInfo[1].alive);
         Assert.Equal(20, Global.playerInfo[1].health);
         Assert.True(Global.players[1] != null);
+    }
+
+    [Fact]
+    public void EachChunkOfTheNextWaveSpawnsOnItsOwnTimer()
+    {
+        EnterLevel();
+        Press(KeyCode.Return);
+        ClearWave(8);
+        Press(KeyCode.Return);
+        Assert.Equal("Wave: 2", Global.hud_waveCounter.text);
+        int Count(string enemy) => Enemies.Count(e => e.name.StartsWith(enemy));
+        Assert.Equal((2, 2), (Count("Melee"), Count("Dumdum")));
+        Run(4);
+        Assert.Equal(4, Count("Melee"));
+        Assert.False(Global.intermission);
     }
 }
