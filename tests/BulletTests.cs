@@ -6,12 +6,13 @@ public class BulletTests : GameTest
 {
     static void Fire() => Hold("Right Trigger 1", 1, 0.02f);
 
-    // An enemy with 20 health at (x, z) from player 1 (whose recoil moves it).
+    // A holy enemy with 20 health at (x, z) from player 1 (whose recoil moves it).
     static script_enemy Tough(float x, float z = 0)
     {
         Vector3 player = Global.players[0].transform.position;
         script_enemy enemy = Enemy(player.x + x, player.z + z);
         enemy.health = 20;
+        enemy.holy = true;
         return enemy;
     }
 
@@ -75,7 +76,6 @@ public class BulletTests : GameTest
         Aim(0, -1);
         Run(0.6f);
         script_enemy holy = Tough(0, -3);
-        holy.holy = true;
         Fire();
         Assert.True(burning.onFire);
         Assert.Equal(2.25f, burning.damage_onFire);
@@ -131,7 +131,7 @@ public class BulletTests : GameTest
     }
 
     [Fact]
-    public void BulletsHitLandedRamrodsAndABoomerangTurnsBackToHitAgain()
+    public void BulletsHitLandedRamrods()
     {
         EnterLevel();
         var ramrod = Object.Instantiate(Scenes.prefabs["Ramrod"]).GetComponent<script_ramrod>();
@@ -140,14 +140,28 @@ public class BulletTests : GameTest
         Aim(1, 0);
         Fire();
         Assert.Equal(4, ramrod.health);
+        Assert.Null(Object.FindObjectOfType<script_bullet>());
+    }
 
-        script_enemy enemy = Tough(-3);
+    [Fact]
+    public void APiercingBulletComingBackOffAWallSparesWhatItHitButABoomerangHitsAgain()
+    {
+        EnterLevel();
+        script_enemy[] pair = { Tough(3), Tough(5) };
+        Give("09_blessed_slug");
+        Global.playerInfo[0].upgrades_ricochet[0] = 1;
+        Aim(1, 0);
+        Fire();
+        Run(0.4f);
+        Assert.All(pair, enemy => Assert.Equal(14, enemy.health));
+
+        script_enemy target = Tough(-3);
         Give("11_saw_repeater");
         Aim(-1, 0);
         Fire();
-        Assert.Equal(18.5f, enemy.health);
+        Assert.Equal(18.5f, target.health);
         Run(1.2f);
-        Assert.Equal(17, enemy.health);
+        Assert.Equal(17, target.health);
         Assert.Null(Object.FindObjectOfType<script_bullet>());
     }
 
