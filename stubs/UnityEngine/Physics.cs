@@ -157,7 +157,12 @@ namespace UnityEngine
             {
                 if (self == null || other == null || !self.gameObject.activeInHierarchy) continue;
                 foreach (MonoBehaviour mb in self.gameObject.GetComponents<MonoBehaviour>())
-                    if (mb.enabled) Engine.Send(mb, message, other);
+                {
+                    if (!mb.enabled) continue;
+                    // As in Unity, a script's Start runs before its first physics message.
+                    if (!mb.started && mb.awoken) { mb.started = true; Engine.Send(mb, "Start"); }
+                    Engine.Send(mb, message, other);
+                }
             }
         }
     }
