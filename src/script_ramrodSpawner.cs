@@ -70,7 +70,7 @@ public class script_ramrodSpawner : MonoBehaviour
         if(time <= 0.0f){
             Quaternion ramrodRotation = Quaternion.Euler(new Vector3(-90f, 0f, 0f));
 
-            Instantiate(ramrodObject, gameObject.transform.position, ramrodRotation);
+            Instantiate(ramrodObject, gameObject.transform.position, ramrodRotation).GetComponent<script_ramrod>().startingPosition = transform.position;
 
             time = timeMax;
         }
