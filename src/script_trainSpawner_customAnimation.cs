@@ -28,7 +28,7 @@ public class script_trainSpawner_customAnimation : MonoBehaviour
         // trainSound must line up with trainObject and be at least as long.
         selectedTrainID = Random.Range(0, trainObject.Length);
         AudioClip thisClip = trainSound[selectedTrainID];
-        State.AudioController.PlaySfx(thisClip, false);
+        State.AudioController.PlayTrain(thisClip);
     }
 
     private void Update()
