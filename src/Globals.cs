@@ -1005,7 +1005,6 @@ public class Globals : MonoBehaviour
         fadeToBlack_color.a = fadeToBlack_value;
         fadeToBlack.color = fadeToBlack_color;
         world_gamePaused = false;
-        Time.timeScale = 1;
     }
 
     void FadeToBlackComplete()
