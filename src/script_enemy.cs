@@ -261,7 +261,7 @@ public class script_enemy : MonoBehaviour
     {
         if (!blasterTriggered)
         {
-            if (Vector3.Distance(this.transform.position, target.transform.position) > enemyType.distanceBeforeAttack)
+            if (Vector3.Distance(this.transform.position, target.transform.position) > enemyType.distanceBeforeAttack + 0.1f)
             {
                 chasePlayer();
             }
@@ -1235,6 +1235,7 @@ public class script_enemy : MonoBehaviour
     {
       particle_onAcid.enabled = false;
       onAcid = false;
+      percentWeakened_onAcid = 0f;
     }
 
     public void getMakeover()

@@ -68,4 +68,7 @@ public abstract class GameTest : IDisposable
         Press("A 1");
         Run(2);
     }
+
+    // Places a clone of one of the example's prefabs, as the game's Instantiate calls do.
+    protected static GameObject Spawn(string prefab, Vector3 at) => UnityEngine.Object.Instantiate(Scenes.prefabs[prefab], at, Quaternion.identity);
 }

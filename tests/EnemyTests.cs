@@ -1,0 +1,138 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.VFX;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class EnemyTests : GameTest
+{
+    static script_enemy Enemy(string prefab, Vector3 at, float healthBonus = 0)
+    {
+        var enemy = Spawn(prefab, at).GetComponent<script_enemy>();
+        enemy.healthBonus = healthBonus;
+        Run(0.02f);
+        enemy.transform.position = at; // undoes the random offset enemies take when they start
+        return enemy;
+    }
+
+    // Holds the right stick toward the nearest enemy and the trigger down.
+    static void ShootAtEnemies(float seconds)
+    {
+        Input.SetAxis("Right Trigger 1", 1);
+        for (float t = 0; t < seconds; t += 0.05f)
+        {
+            Vector3 me = Global.players[0].transform.position;
+            GameObject target = GameObject.FindGameObjectsWithTag("Enemy").OrderBy(e => Vector3.Distance(e.transform.position, me)).FirstOrDefault();
+            Vector3 aim = target == null ? Vector3.zero : (target.transform.position - me).normalized;
+            Input.SetAxis("RHorizontal 1", aim.x);
+            Input.SetAxis("RVertical 1", -aim.z);
+            Run(0.05f);
+        }
+        Input.SetAxis("Right Trigger 1", 0);
+    }
+
+    [Fact]
+    public void AWaveRisesFromTheGroundAndChasesAndEachKillPaysAndFlingsItsRemains()
+    {
+        EnterLevel();
+        Press(KeyCode.Return);
+        var enemies = Object.FindObjectsOfType<script_enemy>();
+        float Distance(script_enemy e) => Vector3.Distance(e.transform.position, Global.players[0].transform.position);
+        float[] start = enemies.Select(Distance).ToArray();
+        Assert.Equal(3, enemies.Length);
+        Assert.All(enemies, e => Assert.True(e.spriteRenderer.transform.position.y < 0));
+        Run(1.5f);
+        Assert.All(enemies, e => Assert.Equal(0.75f, e.spriteRenderer.transform.position.y, 2));
+        Assert.All(enemies, e => Assert.True(Distance(e) < start[System.Array.IndexOf(enemies, e)] - 1));
+
+        ShootAtEnemies(5);
+        Assert.All(enemies, e => Assert.True(e == null));
+        Assert.Equal(30, Global.leveling_experiencePool);
+        Assert.True(Global.playerInfo[0].cash >= 150 + 3 * 2 * 5);
+        var remains = Object.FindObjectsOfType<script_deathObject>();
+        Assert.Equal(3, remains.Length);
+        Assert.All(remains.SelectMany(r => r.GetComponentsInChildren<Rigidbody>()), piece => Assert.True(piece.velocity.magnitude > 0));
+    }
+
+    [Theory]
+    [InlineData("Melee Enemy", 2, false)]
+    [InlineData("Dumdum Enemy", 2, true)]
+    [InlineData("Charger Enemy", 2, false)]
+    [InlineData("Gunner Enemy", 4, false)]
+    public void EachKindHurtsThePlayerItsOwnWay(string kind, float damage, bool diesAndPays)
+    {
+        EnterLevel();
+        var enemy = Enemy(kind, new Vector3(-5, 0, 0));
+        Run(3.2f);
+        Assert.Equal(20 - damage, Global.playerInfo[0].health);
+        Assert.Equal(diesAndPays, enemy == null);
+        Assert.Equal(diesAndPays, Global.playerInfo[0].cash > 150);
+    }
+
+    [Theory]
+    [InlineData(0, 20)]
+    [InlineData(0.2f, 18)]
+    public void ABlasterStopsFlashesAndBlowsUpHurtingOnlyPlayersInRange(float stepIn, float health)
+    {
+        EnterLevel();
+        var blaster = Enemy("Blaster Enemy", new Vector3(-5, 0, 0));
+        Run(2.2f);
+        Hold("Horizontal 1", -1, stepIn);
+        Run(1);
+        Assert.True(blaster == null);
+        Assert.Equal(health, Global.playerInfo[0].health);
+        Assert.Equal(150, Global.playerInfo[0].cash);
+        Assert.Equal(10, Global.leveling_experiencePool);
+    }
+
+    [Fact]
+    public void FireIceAndAcidLastTheirTimeWithTheirParticlesAndNewLooksRaiseDamage()
+    {
+        EnterLevel();
+        var enemy = Enemy("Melee Enemy", new Vector3(-6, 0, 6), 1);
+        bool Shows(string effect) => enemy.GetComponentsInChildren<VisualEffect>(true).First(v => v.name == "particle_" + effect).enabled;
+        var agent = enemy.GetComponent<UnityEngine.AI.NavMeshAgent>();
+        Run(1);
+        // as an acid and an ice bullet hand them on
+        enemy.onAcid = enemy.onIce = true;
+        enemy.time_onAcid = enemy.time_onIce = 0.5f;
+        enemy.percentWeakened_onAcid = 1;
+        enemy.percentSlowed_onIce = 0.5f;
+        Run(0.3f);
+        Assert.True(Shows("onAcid") && Shows("onIce"));
+        Assert.InRange(agent.speed, 1.25f, 1.5f);
+        enemy.hitByBullet(1);
+        Assert.Equal(6 - 2, enemy.health);
+
+        Run(0.5f);
+        Assert.False(Shows("onAcid") || Shows("onIce"));
+        Assert.InRange(agent.speed, 2.5f, 3);
+        enemy.hitByBullet(1);
+        Assert.Equal(4 - 1, enemy.health);
+
+        enemy.getHaircut();
+        enemy.getMakeover();
+        enemy.onFire = true;
+        enemy.time_onFire = enemy.damage_onFire = 1;
+        Run(0.5f);
+        Assert.True(Shows("onFire"));
+        Assert.True(enemy.GetComponentsInChildren<Transform>(true).First(t => t.name == "sprite_haircut").gameObject.activeSelf);
+        Run(0.6f);
+        Assert.False(Shows("onFire"));
+        Assert.InRange(enemy.health, 3 - 2.4f, 3 - 2.25f); // 2.25 a second for about a second
+    }
+
+    [Fact]
+    public void AChargerHitsThePlayerOnceAsItChargesPastAndAWallStunsIt()
+    {
+        EnterLevel();
+        Hold("Horizontal 1", 1, 2);
+        var charger = Enemy("Charger Enemy", new Vector3(0, 0, 0));
+        Run(2);
+        Assert.False(charger.stunnedObject.activeSelf);
+        Run(0.5f);
+        Assert.True(charger.stunnedObject.activeSelf);
+        Assert.True(charger.transform.position.x > 8.5f);
+        Assert.Equal(18, Global.playerInfo[0].health);
+    }
+}
