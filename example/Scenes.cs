@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using TMPro;
 using UnityEngine;
 using UnityEngine.AI;
@@ -25,13 +26,23 @@ public static class Scenes
     public static void Start()
     {
         Engine.Reset();
-        typeof(State).TypeInitializer.Invoke(null, null);
-        typeof(NotificationController).TypeInitializer.Invoke(null, null);
+        Reinitialize(typeof(State));
+        Reinitialize(typeof(NotificationController));
         MapType[] maps = Resources.LoadAll<MapType>("Maps");
         SceneManager.SetBuildList(new[] { "studio_title", "map_hub" }.Concat(maps.Select(m => m.mapSceneName)).ToArray());
         SceneManager.sceneLoaded += (scene, mode) => { if (scene.buildIndex == 0) BuildBoot(); else BuildLevel(scene.name); };
         BuildPrefabs();
         SceneManager.LoadScene(0);
+    }
+
+    // Runs a static class's field initialisers again; reflection's TypeInitializer.Invoke only runs them once.
+    static void Reinitialize(Type type)
+    {
+        var rerun = new DynamicMethod("Reinitialize", null, Type.EmptyTypes, type, true);
+        ILGenerator il = rerun.GetILGenerator();
+        il.Emit(OpCodes.Call, type.TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        rerun.Invoke(null, null);
     }
 
     // Runs the frame loop at 60 steps a second.
