@@ -46,7 +46,13 @@ public class BossTests : GameTest
         Assert.Equal("Overseer", Bar<TextMeshProUGUI>().text);
         Assert.Equal(1, Bar<Slider>().value);
 
-        boss.hitByBullet(60);
+        boss.hitByBullet(25); // into the second phase, which starts with a pause
+        Run(0.1f);
+        boss.hitByBullet(100); // a downed boss takes no damage
+        Run(0.1f);
+        Assert.Equal(35, boss.health);
+        Run(3);
+        boss.hitByBullet(35);
         Run(0.2f);
         Assert.True(boss == null);
         Assert.Null(Object.FindObjectOfType<script_hud_bossHealthbar>());
@@ -62,7 +68,7 @@ public class BossTests : GameTest
     [InlineData(19, -1)]
     [InlineData(20, 1)]
     [InlineData(41, 2)]
-    public void APhaseFollowsFromTheHealthLostAndStartsWithAKnockbackAndAPause(float damage, int phase)
+    public void APhaseFollowsFromTheHealthLostAndStartsWithAKnockback(float damage, int phase)
     {
         StartBossWave();
         var boss = BossAfterIntro();
@@ -74,9 +80,6 @@ public class BossTests : GameTest
         boss.hitByBullet(damage);
         Run(0.1f);
         Assert.Equal(phase > 0, Global.playerInfo[0].knockback > 2);
-        boss.hitByBullet(5);
-        Run(0.1f);
-        Assert.Equal(60 - damage - (phase > 0 ? 0 : 5), boss.health);
         Run(3);
         Color expected = phase > 0 ? boss.enemyType.bossPhases[phase].healthbar_color : Color.white;
         Assert.Equal(expected, Bar<Image>().color);

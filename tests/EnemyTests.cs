@@ -32,18 +32,20 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void AWaveRisesFromTheGroundAndChasesAndEachKillPaysAndFlingsItsRemains()
+    public void AWaveRisesFromTheGroundThenChasesAndEachKillPaysAndFlingsItsRemains()
     {
         EnterLevel();
         Press(KeyCode.Return);
         var enemies = Object.FindObjectsOfType<script_enemy>();
-        float Distance(script_enemy e) => Vector3.Distance(e.transform.position, Global.players[0].transform.position);
-        float[] start = enemies.Select(Distance).ToArray();
+        Vector3[] start = enemies.Select(e => e.transform.position).ToArray();
+        float Distance(Vector3 at) => Vector3.Distance(at, Global.players[0].transform.position);
         Assert.Equal(3, enemies.Length);
         Assert.All(enemies, e => Assert.True(e.spriteRenderer.transform.position.y < 0));
-        Run(1.5f);
+        Run(0.6f);
+        Assert.Equal(start.Select(p => p.x), enemies.Select(e => e.transform.position.x)); // no chasing while rising
+        Run(0.9f);
         Assert.All(enemies, e => Assert.Equal(0.75f, e.spriteRenderer.transform.position.y, 2));
-        Assert.All(enemies, e => Assert.True(Distance(e) < start[System.Array.IndexOf(enemies, e)] - 1));
+        Assert.All(enemies, e => Assert.True(Distance(e.transform.position) < Distance(start[System.Array.IndexOf(enemies, e)]) - 1));
 
         ShootAtEnemies(5);
         Assert.All(enemies, e => Assert.True(e == null));
