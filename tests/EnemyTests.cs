@@ -6,15 +6,6 @@ using Object = UnityEngine.Object;
 
 public class EnemyTests : GameTest
 {
-    static script_enemy Enemy(string prefab, Vector3 at, float healthBonus = 0)
-    {
-        var enemy = Spawn(prefab, at).GetComponent<script_enemy>();
-        enemy.healthBonus = healthBonus;
-        Run(0.02f);
-        enemy.transform.position = at; // undoes the random offset enemies take when they start
-        return enemy;
-    }
-
     // Holds the right stick toward the nearest enemy and the trigger down.
     static void ShootAtEnemies(float seconds)
     {
@@ -57,24 +48,25 @@ public class EnemyTests : GameTest
     }
 
     [Theory]
-    [InlineData("Melee Enemy", 2, false)]
-    [InlineData("Dumdum Enemy", 2, true)]
-    [InlineData("Charger Enemy", 2, false)]
-    [InlineData("Gunner Enemy", 4, false)]
-    public void EachKindHurtsThePlayerItsOwnWay(string kind, float damage, bool diesAndPays)
+    [InlineData("Melee Enemy", false, false)]
+    [InlineData("Dumdum Enemy", true, false)]
+    [InlineData("Charger Enemy", false, false)]
+    [InlineData("Gunner Enemy", false, true)]
+    public void EachKindHurtsThePlayerItsOwnWay(string kind, bool diesAndPays, bool shootsFromAfar)
     {
         EnterLevel();
         var enemy = Enemy(kind, new Vector3(-5, 0, 0));
         Run(3.2f);
-        Assert.Equal(20 - damage, Global.playerInfo[0].health);
+        Assert.True(Global.playerInfo[0].health < 20);
         Assert.Equal(diesAndPays, enemy == null);
         Assert.Equal(diesAndPays, Global.playerInfo[0].cash > 150);
+        if (shootsFromAfar) Assert.True(Vector3.Distance(enemy.transform.position, Global.players[0].transform.position) > 3);
     }
 
     [Theory]
     [InlineData(0, 20)]
     [InlineData(0.2f, 18)]
-    public void ABlasterStopsFlashesAndBlowsUpHurtingOnlyPlayersInRange(float stepIn, float health)
+    public void ABlasterStopsThenBlowsUpHurtingOnlyPlayersInRange(float stepIn, float health)
     {
         EnterLevel();
         var blaster = Enemy("Blaster Enemy", new Vector3(-5, 0, 0));

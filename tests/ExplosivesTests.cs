@@ -23,15 +23,6 @@ public class ExplosivesTests : GameTest
         Input.SetAxis("RHorizontal 1", 0);
     }
 
-    static script_enemy Enemy(string prefab, Vector3 at, float healthBonus = 0)
-    {
-        var enemy = Spawn(prefab, at).GetComponent<script_enemy>();
-        enemy.healthBonus = healthBonus;
-        Run(0.02f);
-        enemy.transform.position = at;
-        return enemy;
-    }
-
     [Fact]
     public void APlayersMineGoesOffUnderAnEnemyOnlyAndAnAirstrikeDropsRocketsThatHurtIt()
     {

@@ -71,4 +71,14 @@ public abstract class GameTest : IDisposable
 
     // Places a clone of one of the example's prefabs, as the game's Instantiate calls do.
     protected static GameObject Spawn(string prefab, Vector3 at) => UnityEngine.Object.Instantiate(Scenes.prefabs[prefab], at, Quaternion.identity);
+
+    // Places an enemy exactly there (undoing the random offset it takes when it starts), healthBonus times tougher.
+    protected static script_enemy Enemy(string prefab, Vector3 at, float healthBonus = 0)
+    {
+        var enemy = Spawn(prefab, at).GetComponent<script_enemy>();
+        enemy.healthBonus = healthBonus;
+        Run(0.02f);
+        enemy.transform.position = at;
+        return enemy;
+    }
 }
