@@ -360,7 +360,7 @@ public static class Scenes
         Enemy("Melee Enemy", EnemyType("Grunt", 0, 3, 2.5f, 0.8f));
         EnemyType blaster = EnemyType("Blaster", 1, 2, 3, 1.5f);
         blaster.blaster_timeBeforeExplode = 1;
-        blaster.blaster_hitRange = 1.5f;
+        blaster.blaster_hitRange = 2;
         blaster.blaster_explosionObject = prefabs["Enemy Explosion"];
         Enemy("Blaster Enemy", blaster);
         Enemy("Dumdum Enemy", EnemyType("Dumdum", 2, 2, 3, 0.6f));

@@ -88,13 +88,7 @@ public abstract class GameTest : IDisposable
     }
 
     // Puts an enemy from the example's prefabs at (x, z) once its Start has run (Start moves it at random).
-    protected static script_enemy Enemy(float x, float z = 0, string prefab = "Melee Enemy")
-    {
-        GameObject enemy = UnityEngine.Object.Instantiate(Scenes.prefabs[prefab]);
-        Run(0.02f);
-        enemy.transform.position = new Vector3(x, 0.25f, z);
-        return enemy.GetComponent<script_enemy>();
-    }
+    protected static script_enemy Enemy(float x, float z = 0, string prefab = "Melee Enemy") => Enemy(prefab, new Vector3(x, 0.25f, z));
 
     // Hands pad 1's player a weapon in its selected slot, with a full clip.
     protected static void Give(string weapon) => Global.players[0].receiveWeapon(Resources.Load<WeaponType>("Weapons/" + weapon));
@@ -105,5 +99,18 @@ public abstract class GameTest : IDisposable
         Input.SetAxis("RHorizontal 1", x);
         Input.SetAxis("RVertical 1", -z);
         Run(0.3f);
+    }
+
+    // Places a clone of one of the example's prefabs, as the game's Instantiate calls do.
+    protected static GameObject Spawn(string prefab, Vector3 at) => UnityEngine.Object.Instantiate(Scenes.prefabs[prefab], at, Quaternion.identity);
+
+    // Places an enemy exactly there (undoing the random offset it takes when it starts), healthBonus times tougher.
+    protected static script_enemy Enemy(string prefab, Vector3 at, float healthBonus = 0)
+    {
+        var enemy = Spawn(prefab, at).GetComponent<script_enemy>();
+        enemy.healthBonus = healthBonus;
+        Run(0.02f);
+        enemy.transform.position = at;
+        return enemy;
     }
 }
