@@ -5,27 +5,13 @@ using Object = UnityEngine.Object;
 
 public class CashTests : GameTest
 {
-    // Pads 1 and 2 join, walk to Map Select together and pad 1 picks the first map.
-    static void EnterLevelWithTwoPlayers()
-    {
-        JoinHub(1, 2);
-        Input.SetAxis("Horizontal 1", 1);
-        Input.SetAxis("Horizontal 2", 1);
-        Run(1);
-        Input.SetAxis("Horizontal 1", 0);
-        Input.SetAxis("Horizontal 2", 0);
-        Press("A 1");
-        Press("A 1");
-        Run(2);
-    }
-
     static float Cash(int player) => Global.playerInfo[player].cash;
     static script_cashMoney[] Lying => Object.FindObjectsOfType<script_cashMoney>();
 
     [Fact]
     public void EnemyCashIsThrownThenSharedByAllAndDroppedCashOnlyPaysItsPicker()
     {
-        EnterLevelWithTwoPlayers();
+        EnterLevel(2);
         Hold("Horizontal 2", -1, 1);
         var dumdum = Spawn("Dumdum Enemy", new Vector3(-5, 0, 0));
         while (dumdum != null) Run(1 / 60f);
@@ -99,7 +85,7 @@ public class CashTests : GameTest
     [Fact]
     public void QueuedCashAppearsAtThePlayersAndIsPickedUp()
     {
-        EnterLevelWithTwoPlayers();
+        EnterLevel(2);
         Hold("Horizontal 2", -1, 1);
         Global.addMoneyToQueue(4);
         Run(0.03f);

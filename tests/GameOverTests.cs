@@ -34,15 +34,8 @@ public class GameOverTests : GameTest
     [Fact]
     public void NoGameOverWhileAPlayerLivesOrDuringTheIntermission()
     {
-        JoinHub(1, 2);
-        Input.SetAxis("Horizontal 1", 1);
-        Input.SetAxis("Horizontal 2", 1);
+        EnterLevel(2);
         Run(1);
-        Input.SetAxis("Horizontal 1", 0);
-        Input.SetAxis("Horizontal 2", 0);
-        Press("A 1");
-        Press("A 1");
-        Run(3);
         Hold("Vertical 1", 1, 1.7f);
 
         Press(KeyCode.Alpha3);
