@@ -25,7 +25,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => textures[name] = value;
         public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
         public void SetColor(string name, Color value) => colors[name] = value;
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default;
     }
 
     public class Renderer : Component
@@ -46,7 +45,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
+        const float fieldOfView = 60;
 
         // A ray from the camera through a point of a 1920 x 1080 screen.
         public Ray ScreenPointToRay(Vector3 position)
@@ -81,7 +80,6 @@ namespace UnityEngine
         public float speed = 1;
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
     }
 
     public sealed class AnimationEvent
@@ -174,7 +172,7 @@ namespace UnityEngine.Rendering
 
     public class VolumeProfile : ScriptableObject
     {
-        public List<VolumeComponent> components = new List<VolumeComponent>();
+        readonly List<VolumeComponent> components = new List<VolumeComponent>();
 
         public T Add<T>() where T : VolumeComponent
         {

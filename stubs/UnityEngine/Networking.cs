@@ -36,7 +36,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler = new DownloadHandler();
         public Result result { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         UnityWebRequest(string url, string method)
         {
@@ -64,13 +63,12 @@ namespace UnityEngine.Networking
                             request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
                     }
                     HttpResponseMessage response = await client.SendAsync(request);
-                    responseCode = (long)response.StatusCode;
                     downloadHandler.text = await response.Content.ReadAsStringAsync();
                     if (response.IsSuccessStatusCode) result = Result.Success;
                     else
                     {
                         result = Result.ProtocolError;
-                        error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                        error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                     }
                 }
                 catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException)

@@ -18,7 +18,7 @@ namespace UnityEngine
         public bool Contains(Vector3 p) =>
             p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 
-        public bool Intersects(Bounds o) =>
+        internal bool Intersects(Bounds o) =>
             min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
     }
 
@@ -53,33 +53,20 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.deltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
-
-        // Pushes away from the explosion, weaker with distance, nothing beyond the radius.
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
+        // Pushes away from the explosion (a force over this frame, mass 1), weaker with distance,
+        // nothing beyond the radius.
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
         {
             Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
             Vector3 away = transform.position - from;
             float distance = away.magnitude;
             if (explosionRadius > 0 && distance > explosionRadius) return;
             float strength = explosionRadius > 0 ? explosionForce * (1 - distance / explosionRadius) : explosionForce;
-            AddForce((distance > 0 ? away / distance : Vector3.up) * strength, mode);
+            velocity += (distance > 0 ? away / distance : Vector3.up) * strength * Time.deltaTime;
         }
     }
 
