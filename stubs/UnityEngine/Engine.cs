@@ -60,14 +60,7 @@ namespace UnityEngine
             Input.NextFrame();
             Time.Advance(seconds);
 
-            foreach (MonoBehaviour mb in behaviours.ToList())
-            {
-                if (!mb.started && mb.awoken && Runs(mb))
-                {
-                    mb.started = true;
-                    Send(mb, "Start");
-                }
-            }
+            foreach (MonoBehaviour mb in behaviours.ToList()) Start(mb);
             foreach (MonoBehaviour mb in behaviours.ToList())
             {
                 if (mb.started && Runs(mb)) Send(mb, "Update");
@@ -101,8 +94,16 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
 
-        internal static IEnumerable<Component> LiveComponents() =>
-            gameObjects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed);
+        // Start, once, before a script's first Update or physics message.
+        internal static void Start(MonoBehaviour mb)
+        {
+            if (mb.started || !mb.awoken || !Runs(mb)) return;
+            mb.started = true;
+            Send(mb, "Start");
+        }
+
+        internal static IEnumerable<GameObject> LiveObjects() => gameObjects.Where(g => !g.destroyed && g.activeInHierarchy);
+        internal static IEnumerable<Component> LiveComponents() => LiveObjects().SelectMany(g => g.components).Where(c => !c.destroyed);
 
         // Awake and OnEnable for a component whose object is now active.
         internal static void Wake(Component c)
@@ -176,6 +177,7 @@ namespace UnityEngine
             }
             behaviours.RemoveAll(b => b.destroyed);
             invokes.RemoveAll(i => i.target.destroyed);
+            coroutines.RemoveAll(c => c.Dead);
         }
 
         internal static void DestroyNow(GameObject root)
@@ -278,9 +280,7 @@ namespace UnityEngine.SceneManagement
             string sceneName = pending;
             pending = null;
             foreach (GameObject g in Engine.gameObjects.Where(g => g.transform.parent == null && !g.kept).ToList()) Engine.DestroyNow(g);
-            Engine.invokes.RemoveAll(i => i.target.destroyed);
-            Engine.coroutines.RemoveAll(c => c.Dead);
-            Engine.behaviours.RemoveAll(b => b.destroyed);
+            Engine.DestroyPending();
             active = new Scene { name = sceneName, buildIndex = Array.IndexOf(buildList, sceneName) };
             Time.timeSinceLevelLoad = 0;
 

@@ -68,8 +68,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.gameObjects.Where(g => !g.destroyed && g.activeInHierarchy)
-                .SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
+            return Engine.LiveComponents().OfType<T>().ToArray();
         }
     }
 
@@ -153,10 +152,9 @@ namespace UnityEngine
             return default;
         }
 
-        static IEnumerable<GameObject> Live => Engine.gameObjects.Where(g => !g.destroyed && g.activeInHierarchy);
-        public static GameObject Find(string name) => Live.FirstOrDefault(g => g.name == name);
-        public static GameObject FindGameObjectWithTag(string tag) => Live.FirstOrDefault(g => g.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Live.Where(g => g.tag == tag).ToArray();
+        public static GameObject Find(string name) => Engine.LiveObjects().FirstOrDefault(g => g.name == name);
+        public static GameObject FindGameObjectWithTag(string tag) => Engine.LiveObjects().FirstOrDefault(g => g.tag == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects().Where(g => g.tag == tag).ToArray();
     }
 
     public class Component : Object

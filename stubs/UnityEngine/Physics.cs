@@ -146,8 +146,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in self.gameObject.GetComponents<MonoBehaviour>())
                 {
                     if (!mb.enabled) continue;
-                    // As in Unity, a script's Start runs before its first physics message.
-                    if (!mb.started && mb.awoken) { mb.started = true; Engine.Send(mb, "Start"); }
+                    Engine.Start(mb);
                     Engine.Send(mb, message, other);
                 }
             }
