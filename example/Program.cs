@@ -10,15 +10,15 @@ UnityEngine.Random.InitState(1);
 SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("== scene loaded: " + scene.name);
 
 Scenes.Run(8);
-Press("A 1");
+Scenes.Press("A 1");
 Input.SetAxis("Horizontal 1", 1);
 Scenes.Run(1);
 Input.SetAxis("Horizontal 1", 0);
-Press("A 1");
-Press("A 1");
+Scenes.Press("A 1");
+Scenes.Press("A 1");
 Scenes.Run(3);
 
-Press("Back 1");
+Scenes.Press("Back 1");
 bool inWave = false;
 for (float time = 0; time < 120; time += Scenes.FrameTime)
 {
@@ -42,11 +42,3 @@ Scenes.Run(5);
 for (int i = 0; i < State.Global.playerCount; i++)
     Console.WriteLine($"player {i + 1}: health {State.Global.playerInfo[i].health}, cash {State.Global.playerInfo[i].cash}");
 Console.WriteLine("experience pool: " + State.Global.leveling_experiencePool);
-
-static void Press(string button)
-{
-    Input.SetButton(button, true);
-    Scenes.Run(0.1f);
-    Input.SetButton(button, false);
-    Scenes.Run(0.1f);
-}

@@ -51,6 +51,15 @@ public static class Scenes
         for (int i = Mathf.RoundToInt(seconds / FrameTime); i > 0; i--) Engine.Step(FrameTime);
     }
 
+    // Presses a pad button for a tenth of a second, then lets go for another.
+    public static void Press(string button)
+    {
+        Input.SetButton(button, true);
+        Run(0.1f);
+        Input.SetButton(button, false);
+        Run(0.1f);
+    }
+
     #region Building blocks
     static GameObject Make(string name, Transform parent = null, Vector3 position = default, string tag = "Untagged")
     {

@@ -29,13 +29,7 @@ public abstract class GameTest : IDisposable
     protected static Globals Global => State.Global;
     protected static void Run(float seconds) => Scenes.Run(seconds);
 
-    protected static void Press(string button)
-    {
-        Input.SetButton(button, true);
-        Run(0.1f);
-        Input.SetButton(button, false);
-        Run(0.1f);
-    }
+    protected static void Press(string button) => Scenes.Press(button);
 
     protected static void Press(KeyCode key)
     {
