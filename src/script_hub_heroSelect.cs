@@ -16,10 +16,12 @@ public class script_hub_heroSelect : MonoBehaviour
 
     private HeroType hero;
     private CostumeType costume;
+    private GameSave save;
 
-    // Shows the player's current hero and costume.
+    // Shows the player's current hero and costume, with what the save has unlocked when the menu opens.
     public void UpdateSelection()
     {
+        save = State.Global.saveManager.CurrentSave();
         hero = State.ActivePlayers[playerID].hero;
         costume = State.ActivePlayers[playerID].costume;
         ShowSelection();
@@ -73,14 +75,12 @@ public class script_hub_heroSelect : MonoBehaviour
 
     HeroType[] UnlockedHeroes()
     {
-        GameSave save = State.Global.saveManager.CurrentSave();
         return State.Global.lib_heroes.Where(h => save.heroList[h.heroID]).ToArray();
     }
 
     // The empty costume first, then the hero's unlocked ones.
     List<CostumeType> UnlockedCostumes()
     {
-        GameSave save = State.Global.saveManager.CurrentSave();
         List<CostumeType> costumes = new List<CostumeType> { Resources.Load<CostumeType>("Costumes/0. costume_empty") };
         costumes.AddRange(hero.costumes.Where(c => save.costumeList[c.costumeID]));
         return costumes;
@@ -88,7 +88,7 @@ public class script_hub_heroSelect : MonoBehaviour
 
     void ShowSelection()
     {
-        int rank = State.Global.saveManager.CurrentSave().heroRank[hero.heroID];
+        int rank = save.heroRank[hero.heroID];
         heroName.text = hero.name;
         heroRank.text = "<color=" + State.RankColorsHex[rank - 1] + ">Rank " + rank + "</color>";
         heroSprite.sprite = hero.heroSprite;
