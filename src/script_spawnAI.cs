@@ -279,6 +279,7 @@ public class script_spawnAI : MonoBehaviour
         }
         if (bossObject != null) Destroy(bossObject);
         bossSpawned = false;
+        spawnedAll = false;
         destroyRamrods();
         global.SpawnDeadPlayers();
         currentWave = wave - 1;

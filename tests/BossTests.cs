@@ -119,6 +119,7 @@ public class BossTests : GameTest
         for (int tries = 1; tries >= 0; tries--)
         {
             var boss = BossAfterIntro();
+            Assert.True(GameObject.FindGameObjectsWithTag("Enemy").Length > 1); // the wave's chunks, each try
             Global.playerInfo[0].health = 0;
             Run(0.1f);
             Assert.True(boss == null);
