@@ -333,6 +333,7 @@ public static class Scenes
         sprite.AddComponent<Animator>();
 
         GameObject stunned = Make("Stunned", root.transform);
+        stunned.SetActive(false);
         var stars = stunned.AddComponent<script_stunnedObject>();
         stars.parent = root;
         stars.parentYOffset = 1;

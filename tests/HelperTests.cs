@@ -75,7 +75,9 @@ public class HelperTests : GameTest
         Assert.False(option.GetComponentsInChildren<Transform>(true).Single(t => t.name == "selected_object").gameObject.activeSelf);
 
         GameObject enemy = Object.Instantiate(Scenes.prefabs["Melee Enemy"], new Vector3(-3, 0, -6), Quaternion.identity);
-        var stars = enemy.GetComponentInChildren<script_stunnedObject>();
+        var stars = enemy.GetComponentInChildren<script_stunnedObject>(true);
+        Assert.False(stars.gameObject.activeSelf); // shown only while a charger is stunned
+        stars.gameObject.SetActive(true);
         Run(0.5f);
         Assert.Equal(enemy.transform.position + Vector3.up, stars.transform.position);
         Assert.Equal(90, stars.transform.eulerAngles.y, 0);
