@@ -523,10 +523,12 @@ public static class Scenes
         Make("Studio Title").AddComponent<script_studioTitle>();
     }
 
-    // The old map screen is in no scene: a host that shows it builds it after boot (it reads every
-    // pad and loads a map on A, so it must not share a scene with the hub).
+    // The old map screen is in no scene: a host that shows it builds it after boot in place of the
+    // title, whose timer would load the hub (it reads every pad and loads a map on A, so it must not
+    // share a scene with the hub).
     public static script_mapSelect_old BuildOldMapSelect()
     {
+        Object.Destroy(GameObject.Find("Studio Title"));
         Make("Fade To Black").AddComponent<Image>();
         var screen = Make("Old Map Select").AddComponent<script_mapSelect_old>();
         return Wire(screen, ("planetObjects", Resources.LoadAll<MapType>("Maps").Length));

@@ -41,6 +41,8 @@ public class OldMapScreenTests : GameTest
         Run(1.4f);
         Hold("Dpad Vertical 1", 1, 0.1f);
         Assert.Equal("Canyon", Text("ui_map").text);
+        Run(7);
+        Assert.Equal("Canyon", Text("ui_map").text);
         Press("B 4");
         Run(1.4f);
         Assert.Equal("map_hub", SceneManager.GetActiveScene().name);
