@@ -48,7 +48,7 @@ public class AudioTests : GameTest
         Assert.True(music.isPlaying);
         Assert.InRange(music.volume, 0.05f, 0.2f);
         Run(2);
-        Assert.InRange(music.volume, 0.99f, 1.01f);
+        Assert.InRange(music.volume, 0.99f, 1f);
 
         Press("B 1");
         Assert.False(Global.store_open[0]);

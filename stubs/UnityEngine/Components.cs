@@ -61,7 +61,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float pitch = 1, volume = 1;
+        public float pitch = 1;
+        float clampedVolume = 1;
+        public float volume { get => clampedVolume; set => clampedVolume = Mathf.Clamp01(value); }
         public bool loop;
         public bool isPlaying { get; private set; }
 
