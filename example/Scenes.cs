@@ -463,7 +463,7 @@ public static class Scenes
 
         Prefab("Ramrod Spawner").AddComponent<script_ramrodSpawner>().ramrodObject = ramrod;
         GameObject warning = Prefab("Ramrod Warning");
-        warning.AddComponent<Animator>();
+        warning.AddComponent<Animator>().clipWhenTrue["closeAnimation"] = Clip("Ramrod Warning Close", 0.3f, "SelfDestruct");
         var warningScript = warning.AddComponent<script_ramrodWarning>();
         warningScript.ramrodObject = ramrod;
         warningScript.timer = 1;

@@ -17,6 +17,7 @@ public class HazardTests : GameTest
         Press(KeyCode.Alpha2);
         Run(1.5f);
         Assert.Equal(16, Global.playerInfo[0].health);
+        Assert.Null(Object.FindObjectOfType<script_ramrodWarning>()); // closed once its ramrod dropped
         script_ramrod ramrod = Object.FindObjectOfType<script_ramrod>();
         GameObject enemy = Object.Instantiate(Scenes.prefabs["Melee Enemy"], new Vector3(-4, 0, 6), Quaternion.identity);
 

@@ -76,12 +76,18 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
     }
 
-    public class Animator : Behaviour
+    // The controller in its plainest form: setting a bool true plays that bool's clip.
+    public class Animator : ClipPlayer
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        public readonly Dictionary<string, AnimationClip> clipWhenTrue = new Dictionary<string, AnimationClip>();
         public float speed = 1;
 
-        public void SetBool(string name, bool value) => bools[name] = value;
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            if (value && clipWhenTrue.TryGetValue(name, out AnimationClip clip)) Begin(clip);
+        }
     }
 
     public sealed class AnimationEvent
@@ -101,40 +107,17 @@ namespace UnityEngine
         internal IEnumerable<AnimationEvent> Events => events;
     }
 
-    // Plays named clips; a playing clip sends its events' messages when the frame reaches them.
-    public class Animation : Behaviour
+    // Stand-in only, what Animation and Animator share: one clip plays at a time and sends its
+    // events' messages when the frame reaches them.
+    public abstract class ClipPlayer : Behaviour
     {
-        public AnimationClip clip;
-        public bool playAutomatically = true;
-        readonly List<AnimationClip> clips = new List<AnimationClip>();
-        AnimationClip playing;
-        float time;
+        private protected AnimationClip playing;
+        private protected float time;
 
-        public bool isPlaying => playing != null;
-        public void AddClip(AnimationClip clip, string newName)
+        private protected void Begin(AnimationClip clip)
         {
-            clip.name = newName;
-            clips.Add(clip);
-        }
-
-        public bool Play() => clip != null && Play(clip.name);
-
-        public bool Play(string animation)
-        {
-            AnimationClip found = clips.FirstOrDefault(c => c.name == animation) ?? (clip?.name == animation ? clip : null);
-            if (found == null) return false;
-            if (found == playing) return true;
-            playing = found;
+            playing = clip;
             time = -1e-6f;
-            return true;
-        }
-
-        public void Rewind() => time = -1e-6f;
-        public void Stop() => playing = null;
-
-        internal override void EngineAwake()
-        {
-            if (playAutomatically && clip != null) Play(clip.name);
         }
 
         internal void Advance(float deltaTime)
@@ -151,6 +134,39 @@ namespace UnityEngine
             if (to < current.length) return;
             if (current.loop) time = -1e-6f;
             else playing = null;
+        }
+    }
+
+    // Plays named clips.
+    public class Animation : ClipPlayer
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        readonly List<AnimationClip> clips = new List<AnimationClip>();
+
+        public bool isPlaying => playing != null;
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            clip.name = newName;
+            clips.Add(clip);
+        }
+
+        public bool Play() => clip != null && Play(clip.name);
+
+        public bool Play(string animation)
+        {
+            AnimationClip found = clips.FirstOrDefault(c => c.name == animation) ?? (clip?.name == animation ? clip : null);
+            if (found == null) return false;
+            if (found != playing) Begin(found);
+            return true;
+        }
+
+        public void Rewind() => time = -1e-6f;
+        public void Stop() => playing = null;
+
+        internal override void EngineAwake()
+        {
+            if (playAutomatically && clip != null) Play(clip.name);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace UnityEngine
 
             foreach (Component c in LiveComponents().ToList())
             {
-                if (c is Animation animation) animation.Advance(Time.deltaTime);
+                if (c is ClipPlayer player) player.Advance(Time.deltaTime);
                 else if (c is AI.NavMeshAgent agent) agent.Move(Time.deltaTime);
                 else if (c is Rigidbody body) body.transform.position += body.velocity * Time.deltaTime;
             }
