@@ -1,7 +1,10 @@
 // Starts the game on the engine stand-in and plays one fixed pad sequence: pad 1 joins in the hub,
 // walks to Map Select, opens it and picks the first map; in the level it readies up, shoots the
-// first wave's enemies and picks up their cash. Prints what happens, then exits.
+// first wave's enemies and picks up their cash, buys at the store and leaves the level. Prints what
+// happens, then exits.
 using System;
+using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -42,3 +45,45 @@ Scenes.Run(5);
 for (int i = 0; i < State.Global.playerCount; i++)
     Console.WriteLine($"player {i + 1}: health {State.Global.playerInfo[i].health}, cash {State.Global.playerInfo[i].cash}");
 Console.WriteLine("experience pool: " + State.Global.leveling_experiencePool);
+
+// In the intermission pad 1 walks to the store, buys the Peashooter into the empty slot and once
+// more over it, then leaves the level through the pause menu's Exit, which reports the purchases.
+Input.SetAxis("Vertical 1", -1);
+Scenes.Run(0.8f);
+Input.SetAxis("Vertical 1", 0);
+Input.SetAxis("Horizontal 1", 1);
+Scenes.Run(0.45f);
+Input.SetAxis("Horizontal 1", 0);
+Scenes.Press("A 1");
+for (int purchase = 0; purchase < 2; purchase++)
+{
+    Input.SetButton("A 1", true);
+    Scenes.Run(1.2f);
+    Input.SetButton("A 1", false);
+    Scenes.Run(0.1f);
+    if (purchase == 0)
+    {
+        Input.SetAxis("Dpad Horizontal 1", 1);
+        Scenes.Run(0.1f);
+        Input.SetAxis("Dpad Horizontal 1", 0);
+        Scenes.Run(0.1f);
+    }
+    else Scenes.Press("A 1");
+    Scenes.Press("A 1");
+    Scenes.Run(0.6f);
+    Console.WriteLine("== bought: " + string.Join(", ", State.Global.playerInfo[0].weapons.Select(w => w.name)) + ", cash " + State.Global.playerInfo[0].cash);
+}
+Scenes.Press("B 1");
+Scenes.Press("Start 1");
+Scenes.Run(1);
+Input.SetAxis("Dpad Vertical 1", -1);
+Scenes.Run(0.1f);
+Input.SetAxis("Dpad Vertical 1", 0);
+Scenes.Press("A 1");
+
+// Steps on in real time while the reports travel.
+for (int i = 0; i < 200; i++)
+{
+    Thread.Sleep(10);
+    Engine.Step(Scenes.FrameTime);
+}

@@ -506,6 +506,7 @@ public static class Scenes
         Make("Input Controller").AddComponent<InputController>();
         Wire(Make("Audio Controller").AddComponent<AudioController>());
         Wire(Make("Debug").AddComponent<script_debug>());
+        Set(Keep(Make("API Handler")).AddComponent<script_apiHandler>(), "host", "http://127.0.0.1:5080");
         Set(Keep(Make("HUD References")).AddComponent<HudReferences>(), "store_ui", prefabs["Store UI"]);
 
         var colors = Keep(Make("UI Controller")).AddComponent<UiController>();

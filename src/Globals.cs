@@ -180,6 +180,7 @@ public class Globals : MonoBehaviour
     public Sprite[] animationLib_reloading;
 
     private bool cheated;
+    script_apiHandler apiHandler;
 
     public int leveling_experiencePool;
 
@@ -303,6 +304,9 @@ public class Globals : MonoBehaviour
 
         reference_store = GameObject.Find("Store");
         SetStoreReferenceForAllPlayers();
+
+        apiHandler = FindObjectOfType<script_apiHandler>();
+        apiHandler.post_gameStart(JsonUtility.ToJson(new GameSession { map = SceneManager.GetActiveScene().name }));
 
         hud_waveCounterObject = GameObject.Find("Wave Counter");
         hud_waveCounter = hud_waveCounterObject.GetComponent<TextMeshProUGUI>();
@@ -447,7 +451,7 @@ public class Globals : MonoBehaviour
         playerInfo[playerID].upgrades_bullet_speed[slot] = 0;
         playerInfo[playerID].upgrades_ricochet[slot] = 0;
 
-        
+        network_weaponPurchases_json += JsonUtility.ToJson(new NetworkWeaponPurchase { name = weaponType.name, wave_purchased = spawnAI.currentWave + 1, cheated = cheated }) + ",";
 
         if (playerInfo[playerID].weapon_slot_selected == slot)
         {
@@ -1012,6 +1016,11 @@ public class Globals : MonoBehaviour
         Time.timeScale = 1;
         EndOfRoundExperience();
         State.AudioController.StopAll();
+        if (!hub_inHub)
+        {
+            apiHandler.post_weaponPurchases(network_weaponPurchases_json.TrimEnd(',') + "]}");
+            apiHandler.post_gameEnd(JsonUtility.ToJson(new GameSession { map = SceneManager.GetActiveScene().name }));
+        }
         SceneManager.LoadScene(fadeToBlack_whereTo);
     }
 

@@ -39,6 +39,15 @@ public abstract class GameTest : IDisposable
         Run(0.1f);
     }
 
+    // Holds pad 1's A for a while (as buying in the store asks), then lets go.
+    protected static void HoldA(float seconds)
+    {
+        Input.SetButton("A 1", true);
+        Run(seconds);
+        Input.SetButton("A 1", false);
+        Run(0.1f);
+    }
+
     // Holds an axis (a stick, trigger or D-pad) for a while, then lets go.
     protected static void Hold(string axis, float value, float seconds)
     {

@@ -8,8 +8,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Runs the reporting server stand-in (built with the tests) on a free loopback port and points a
-// script_apiHandler at it, as a scene would through its host setting.
+// Runs the reporting server stand-in (built with the tests) on a free loopback port and points the
+// boot scene's script_apiHandler at it through its host setting.
 public class ReportingTests : GameTest, IDisposable
 {
     readonly Process server;
@@ -32,7 +32,7 @@ public class ReportingTests : GameTest, IDisposable
 
         File.Delete(sessionFile);
         Run(0.1f);
-        api = new GameObject("Reporting").AddComponent<script_apiHandler>();
+        api = UnityEngine.Object.FindObjectOfType<script_apiHandler>();
         typeof(script_apiHandler).GetField("host", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(api, host);
         Console.SetOut(log);
     }
@@ -62,37 +62,62 @@ public class ReportingTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void PurchasesGameStartAndGameEndReachTheServerAndARefusedPostLogsItsError()
+    public void ALevelReportsItsStartItsPurchasesWithWaveAndCheatAndItsEndWhenLeft()
     {
-        api.post_gameStart(JsonUtility.ToJson(new Globals.GameSession { map = "map_canyon" }));
+        EnterLevel();
         WaitFor(() => File.Exists(sessionFile));
         Assert.Equal("{\"id\":1}", File.ReadAllText(sessionFile));
+        Hold("Horizontal 1", -1, 0.85f);
+        Hold("Vertical 1", -1, 0.85f);
+        Press("A 1");
+        HoldA(1.2f); // the Peashooter into the empty slot
+        Hold("Dpad Horizontal 1", 1, 0.1f);
+        Press("A 1");
+        Run(0.6f);
 
-        api.post_weaponPurchases(JsonUtility.ToJson(new Globals.NetworkWeaponPurchase { name = "Peashooter", wave_purchased = 2 }));
-        WaitFor(() => log.ToString().Contains("Posted weapon purchases"));
-        api.post_gameEnd(JsonUtility.ToJson(new Globals.GameSession { map = "map_canyon" }));
-        WaitFor(() => log.ToString().Contains("Successfully ended game session"));
-        api.post_weaponPurchases("Peashooter, wave 2");
-        WaitFor(() => log.ToString().Contains("Failed to post weapon purchases"));
+        Input.SetKey(KeyCode.LeftShift, true); // debug cash, which also skips to wave 1
+        Press(KeyCode.Return);
+        Input.SetKey(KeyCode.LeftShift, false);
+        Run(0.5f);
+        foreach (var enemy in UnityEngine.Object.FindObjectsOfType<script_enemy>()) enemy.hitByBullet(100);
+        Run(1);
+        Press("A 1");
+        HoldA(1.2f); // the Peashooter again, over the sidearm
+        Press("A 1");
+        Press("A 1");
 
-        Assert.Contains("Failed to post weapon purchases:::::HTTP/1.1 400", log.ToString());
+        Press("Start 1");
+        Run(1);
+        Hold("Dpad Vertical 1", -1, 0.1f);
+        Press("A 1");
+        WaitFor(() => log.ToString().Contains("Posted weapon purchases") && log.ToString().Contains("Successfully ended game session"));
         string received = ServerOutput();
-        Assert.Contains("/submit_purchases: {\"name\":\"Peashooter\",\"wave_purchased\":2,\"cheated\":false}", received);
+        Assert.Contains("/open_game_session: {\"map\":\"map_canyon\"} -> session 1", received);
+        Assert.Contains("/submit_purchases: {\"weapons\":[{\"name\":\"Peashooter\",\"wave_purchased\":1,\"cheated\":false},"
+            + "{\"name\":\"Peashooter\",\"wave_purchased\":2,\"cheated\":true}]}", received);
         Assert.Contains("/close_game_session: {\"map\":\"map_canyon\"}", received);
-        Assert.DoesNotContain("Peashooter, wave 2", received);
     }
 
     [Fact]
-    public void AFailedGameStartWritesNoSessionAndAnUnreachableServerIsLogged()
+    public void AFailedGameStartWritesNoSessionAndARefusedPostIsLogged()
     {
         api.post_gameStart("map_canyon");
         WaitFor(() => log.ToString().Contains("400"));
         Assert.Contains("HTTP/1.1 400", log.ToString());
         Assert.False(File.Exists(sessionFile));
+        api.post_weaponPurchases("Peashooter, wave 2");
+        WaitFor(() => log.ToString().Contains("Failed to post weapon purchases"));
+        Assert.Contains("Failed to post weapon purchases:::::HTTP/1.1 400", log.ToString());
+        Assert.DoesNotContain("Peashooter, wave 2", ServerOutput());
+    }
 
+    [Fact]
+    public void WithTheServerDownTheLevelLogsTheFailedStartAndGoesOn()
+    {
         ServerOutput();
-        api.post_gameEnd("{}");
-        WaitFor(() => log.ToString().Contains("Failed to end game session"));
-        Assert.Contains("Failed to end game session:::::Cannot connect to destination host", log.ToString());
+        EnterLevel();
+        WaitFor(() => log.ToString().Contains("Cannot connect to destination host"));
+        Hold("Horizontal 1", 1, 0.5f);
+        Assert.True(Global.players[0].transform.position.x > 0.5f);
     }
 }

@@ -18,14 +18,6 @@ public class StoreTests : GameTest
         Hold("Vertical 1", -1, 0.85f);
     }
 
-    static void HoldA(float seconds)
-    {
-        Input.SetButton("A 1", true);
-        Run(seconds);
-        Input.SetButton("A 1", false);
-        Run(0.1f);
-    }
-
     static void Tap(string dpad, float value) => Hold("Dpad " + dpad + " 1", value, 0.1f);
 
     static bool StoreMusicPlays => State.AudioController.GetComponents<AudioSource>().Single(s => s.clip == State.AudioController.clip_store_music).isPlaying;

@@ -1,6 +1,6 @@
 // A small stand-in of the game-reporting server, written for this project (not the real service).
 // It answers the POSTs made by src/script_apiHandler.cs:
-//   /open_game_session  -> a new session id as plain text (1, 2, 3, ...)
+//   /open_game_session  -> prints the JSON body, answers a new session id as plain text (1, 2, 3, ...)
 //   /submit_purchases, /close_game_session -> keeps and prints the JSON body, answers "ok"
 // Bodies that are not valid JSON get 400; other paths or methods get 404.
 // Start: dotnet run --project stubs/ReportingServer -- http://127.0.0.1:5080/
@@ -42,7 +42,7 @@ while (true)
         if (path == "/open_game_session")
         {
             lastSessionId++;
-            Console.WriteLine(path + " -> session " + lastSessionId);
+            Console.WriteLine(path + ": " + body + " -> session " + lastSessionId);
             Reply(context, 200, lastSessionId.ToString());
             continue;
         }
