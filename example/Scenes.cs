@@ -159,7 +159,9 @@ public static class Scenes
 
         Prefab("Blood Splatter");
         Prefab("Ground Crack");
-        Prefab("Launch Sequence");
+        GameObject launch = Prefab("Launch Sequence");
+        Animate(launch, Clip("Launch Sequence", 3, "AnimationEnd"));
+        launch.AddComponent<script_launchSequence>();
         Prefab("Goo Puddle");
         Prefab("Grenade Indicator");
         Prefab("Tries Remaining 1");

@@ -38,9 +38,11 @@ public class ShootTests : GameTest
         Assert.False(reloading.enabled);
         Assert.InRange(Info.clip[0], 6, 7);
 
+        int reloadSounds = Played("clip_reload_weapons");
         Press("X 1");
         Run(1.1f);
         Assert.Equal(8, Info.clip[0]);
+        Assert.Equal(reloadSounds + 1, Played("clip_reload_weapons")); // the launch sequence has ended
         Press("X 1");
         Assert.False(reloading.enabled);
         int fired = Played("sidearm_shoot");
