@@ -372,6 +372,10 @@ public class script_playerController : MonoBehaviour {
         if (input.a_pressed[controllerID] && store_closeEnough && !global.store_open[playerID]) {
             global.OpenStore(playerID);
         }
+        if (input.a_pressed[controllerID] && global.bombExists && !global.bombHeld && Vector3.Distance(transform.position, global.bombLocation) < 1f) {
+            global.bombHeld = true;
+            global.playerHoldingBomb = gameObject;
+        }
     }
     private void updatePlayerAimMouse() {
         Plane playerPlane = new Plane(Vector3.up, transform.position);

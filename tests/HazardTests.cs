@@ -88,12 +88,11 @@ public class HazardTests : GameTest
         Assert.True(player == null);
     }
 
-    // Nothing in the game picks a bomb up yet: the test makes player 1 its carrier through the
-    // Globals fields the bomb reads, and drops it by clearing bombHeld.
+    // A within reach picks the bomb up; one left on the ground breaks the drop-off it explodes at.
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void TheBombFollowsItsCarrierCountsDownAndBreaksTheDropOffItExplodesAt(bool atDropOff)
+    public void ABombPickedUpWithAFollowsItsCarrierAndOneLeftAtADropOffBreaksIt(bool atDropOff)
     {
         EnterLevel();
         if (atDropOff)
@@ -109,14 +108,15 @@ public class HazardTests : GameTest
 
         Press(KeyCode.Alpha5);
         script_bomb bomb = Object.FindObjectOfType<script_bomb>();
-        Global.playerHoldingBomb = Global.players[0].gameObject;
-        Global.bombHeld = true;
-        Hold("Horizontal 1", 1, 0.3f);
-        Assert.Equal(PlayerPosition + Vector3.up, bomb.transform.position);
         Assert.True(dropOff.dropOffMesh.activeSelf);
-        Hold("Horizontal 1", -1, 0.3f);
-        Global.bombHeld = false;
-        Run(1);
+        if (atDropOff) Run(0.6f);
+        else
+        {
+            Press("A 1");
+            Hold("Horizontal 1", 1, 0.3f);
+            Assert.Equal(PlayerPosition + Vector3.up, bomb.transform.position);
+        }
+        Run(1.4f);
         Assert.Equal("3", bomb.textObject.GetComponent<TextMeshPro>().text);
 
         Run(3.5f);
