@@ -14,9 +14,7 @@ SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("== scene loaded:
 
 Scenes.Run(8);
 Scenes.Press("A 1");
-Input.SetAxis("Horizontal 1", 1);
-Scenes.Run(1);
-Input.SetAxis("Horizontal 1", 0);
+Scenes.Hold("Horizontal 1", 1, 1);
 Scenes.Press("A 1");
 Scenes.Press("A 1");
 Scenes.Run(3);
@@ -48,26 +46,13 @@ Console.WriteLine("experience pool: " + State.Global.leveling_experiencePool);
 
 // In the intermission pad 1 walks to the store, buys the Peashooter into the empty slot and once
 // more over it, then leaves the level through the pause menu's Exit, which reports the purchases.
-Input.SetAxis("Vertical 1", -1);
-Scenes.Run(0.8f);
-Input.SetAxis("Vertical 1", 0);
-Input.SetAxis("Horizontal 1", 1);
-Scenes.Run(0.45f);
-Input.SetAxis("Horizontal 1", 0);
+Scenes.Hold("Vertical 1", -1, 0.8f);
+Scenes.Hold("Horizontal 1", 1, 0.45f);
 Scenes.Press("A 1");
 for (int purchase = 0; purchase < 2; purchase++)
 {
-    Input.SetButton("A 1", true);
-    Scenes.Run(1.2f);
-    Input.SetButton("A 1", false);
-    Scenes.Run(0.1f);
-    if (purchase == 0)
-    {
-        Input.SetAxis("Dpad Horizontal 1", 1);
-        Scenes.Run(0.1f);
-        Input.SetAxis("Dpad Horizontal 1", 0);
-        Scenes.Run(0.1f);
-    }
+    Scenes.Press("A 1", 1.2f);
+    if (purchase == 0) Scenes.Hold("Dpad Horizontal 1", 1, 0.1f);
     else Scenes.Press("A 1");
     Scenes.Press("A 1");
     Scenes.Run(0.6f);
@@ -76,9 +61,7 @@ for (int purchase = 0; purchase < 2; purchase++)
 Scenes.Press("B 1");
 Scenes.Press("Start 1");
 Scenes.Run(1);
-Input.SetAxis("Dpad Vertical 1", -1);
-Scenes.Run(0.1f);
-Input.SetAxis("Dpad Vertical 1", 0);
+Scenes.Hold("Dpad Vertical 1", -1, 0.1f);
 Scenes.Press("A 1");
 
 // Steps on in real time while the reports travel.

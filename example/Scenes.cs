@@ -51,12 +51,21 @@ public static class Scenes
         for (int i = Mathf.RoundToInt(seconds / FrameTime); i > 0; i--) Engine.Step(FrameTime);
     }
 
-    // Presses a pad button for a tenth of a second, then lets go for another.
-    public static void Press(string button)
+    // Presses a pad button, held for a tenth of a second unless told, then lets go for another.
+    public static void Press(string button, float seconds = 0.1f)
     {
         Input.SetButton(button, true);
-        Run(0.1f);
+        Run(seconds);
         Input.SetButton(button, false);
+        Run(0.1f);
+    }
+
+    // Holds an axis (a stick, trigger or D-pad) for a while, then lets go for a tenth of a second.
+    public static void Hold(string axis, float value, float seconds)
+    {
+        Input.SetAxis(axis, value);
+        Run(seconds);
+        Input.SetAxis(axis, 0);
         Run(0.1f);
     }
 

@@ -29,7 +29,7 @@ public abstract class GameTest : IDisposable
     protected static Globals Global => State.Global;
     protected static void Run(float seconds) => Scenes.Run(seconds);
 
-    protected static void Press(string button) => Scenes.Press(button);
+    protected static void Press(string button, float seconds = 0.1f) => Scenes.Press(button, seconds);
 
     protected static void Press(KeyCode key)
     {
@@ -39,22 +39,14 @@ public abstract class GameTest : IDisposable
         Run(0.1f);
     }
 
-    // Holds pad 1's A for a while (as buying in the store asks), then lets go.
-    protected static void HoldA(float seconds)
-    {
-        Input.SetButton("A 1", true);
-        Run(seconds);
-        Input.SetButton("A 1", false);
-        Run(0.1f);
-    }
+    protected static void Hold(string axis, float value, float seconds) => Scenes.Hold(axis, value, seconds);
 
-    // Holds an axis (a stick, trigger or D-pad) for a while, then lets go.
-    protected static void Hold(string axis, float value, float seconds)
+    // Enters the level and walks pad 1 up to the store.
+    protected static void WalkToStore()
     {
-        Input.SetAxis(axis, value);
-        Run(seconds);
-        Input.SetAxis(axis, 0);
-        Run(0.1f);
+        EnterLevel();
+        Hold("Horizontal 1", -1, 0.85f);
+        Hold("Vertical 1", -1, 0.85f);
     }
 
     // Changes the save on disk (it exists from the boot scene's first frame on).

@@ -64,13 +64,11 @@ public class ReportingTests : GameTest, IDisposable
     [Fact]
     public void ALevelReportsItsStartItsPurchasesWithWaveAndCheatAndItsEndWhenLeft()
     {
-        EnterLevel();
+        WalkToStore();
         WaitFor(() => File.Exists(sessionFile));
         Assert.Equal("{\"id\":1}", File.ReadAllText(sessionFile));
-        Hold("Horizontal 1", -1, 0.85f);
-        Hold("Vertical 1", -1, 0.85f);
         Press("A 1");
-        HoldA(1.2f); // the Peashooter into the empty slot
+        Press("A 1", 1.2f); // the Peashooter into the empty slot
         Hold("Dpad Horizontal 1", 1, 0.1f);
         Press("A 1");
         Run(0.6f);
@@ -82,7 +80,7 @@ public class ReportingTests : GameTest, IDisposable
         foreach (var enemy in UnityEngine.Object.FindObjectsOfType<script_enemy>()) enemy.hitByBullet(100);
         Run(1);
         Press("A 1");
-        HoldA(1.2f); // the Peashooter again, over the sidearm
+        Press("A 1", 1.2f); // the Peashooter again, over the sidearm
         Press("A 1");
         Press("A 1");
 

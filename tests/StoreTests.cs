@@ -10,14 +10,6 @@ public class StoreTests : GameTest
     static script_storeDisplay Store => State.IndividualStoreUI[0];
     static string Text(string name) => Store.GetComponentsInChildren<TMP_Text>(true).First(t => t.name == name).text;
 
-    // Enters the level and walks pad 1 up to the store.
-    static void WalkToStore()
-    {
-        EnterLevel();
-        Hold("Horizontal 1", -1, 0.85f);
-        Hold("Vertical 1", -1, 0.85f);
-    }
-
     static void Tap(string dpad, float value) => Hold("Dpad " + dpad + " 1", value, 0.1f);
 
     static bool StoreMusicPlays => State.AudioController.GetComponents<AudioSource>().Single(s => s.clip == State.AudioController.clip_store_music).isPlaying;
@@ -27,7 +19,7 @@ public class StoreTests : GameTest
     {
         WalkToStore();
         Press("A 1");
-        HoldA(1.2f);
+        Press("A 1", 1.2f);
         Tap("Horizontal", 1);
         Press("A 1");
         Run(0.6f);
@@ -47,13 +39,13 @@ public class StoreTests : GameTest
         Tap("Vertical", 1);
         Run(1);
         Assert.Equal(("Scattergun", "400 Tokens"), (Text("text_weapon_name"), Text("text_price")));
-        HoldA(1.2f);
+        Press("A 1", 1.2f);
         Assert.Equal("Not Enough Tokens", Text("text_purchase_bar"));
         Assert.Equal(150, Player.cash);
 
         Run(0.5f);
         Tap("Vertical", -1);
-        HoldA(1.2f);
+        Press("A 1", 1.2f);
         Assert.Equal("Select A Slot", Text("text_select_slot_title"));
         Tap("Horizontal", 1);
         Press("A 1");
@@ -72,7 +64,7 @@ public class StoreTests : GameTest
     {
         WalkToStore();
         Press("A 1");
-        HoldA(1.2f);
+        Press("A 1", 1.2f);
         Press("A 1");
         Assert.Equal(("Sidearm", "Peashooter"), (Text("text_replace_confirmation_old"), Text("text_replace_confirmation_new")));
         Press("B 1");
@@ -95,7 +87,7 @@ public class StoreTests : GameTest
         for (int i = 0; i < 6; i++)
         {
             costs.Add(Text("text_upgrade_cost"));
-            HoldA(1.1f);
+            Press("A 1", 1.1f);
             Tap("Vertical", -1);
         }
         Assert.Equal(new[] { 18, 36, 54, 72, 90 }.Select(c => "Upgrade For " + c + " Tokens").Append("Max Upgrades"), costs);
