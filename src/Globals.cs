@@ -245,7 +245,7 @@ public class Globals : MonoBehaviour
 
         if (!hub_inHub)
         {
-            Instantiate(launchSequence, new Vector3(-100, 0, 0), new Quaternion(0, 0, 0, 0));
+            Instantiate(launchSequence, new Vector3(-100, 0, 0), Quaternion.identity);
             launchSequence_playing = true;
         }
 
@@ -882,6 +882,7 @@ public class Globals : MonoBehaviour
             }
         }
 
+        if (chosenPlayersPositions.Count() == 0) { cashQueueBalance += 1; return; }
         int randomPlayer = UnityEngine.Random.Range(0, chosenPlayersPositions.Count());
 
         Instantiate(cashObject, chosenPlayersPositions[randomPlayer], Quaternion.identity);

@@ -19,7 +19,7 @@ public class script_bossItem_enemySpawner : MonoBehaviour
         }
 
         for(int i = 0; i < enemyTypes.Length; i++) {
-            int amountToSpawn = Random.Range(minCount[i], maxCount[i]);
+            int amountToSpawn = Random.Range(minCount[i], maxCount[i] + 1);
             FindObjectOfType<script_spawnAI>().externalSpawnEnemy(enemyTypes[i], amountToSpawn);
         }
     }

@@ -23,6 +23,7 @@ public class script_bossItem_grenade : MonoBehaviour
 
     //explosion range
     private float hitRange = 1.5f;
+    bool exploded;
 
 
     void Awake()
@@ -74,6 +75,8 @@ public class script_bossItem_grenade : MonoBehaviour
     }
 
     void Explode() {
+        if (exploded) return;
+        exploded = true;
         //make explosion
         GameObject explo = Instantiate(explosionObject, gameObject.transform.position, gameObject.transform.rotation);
         explo.GetComponent<script_explosion>().damage = damage;

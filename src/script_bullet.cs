@@ -58,7 +58,7 @@ public class script_bullet : MonoBehaviour
         this.fade = this.weaponType.fade;
         this.enemyHitCount = this.weaponType.enemyHitCount;
         this.ricochetTimes = this.weaponType.ricochetTimesBeforeDestroy + this.weaponUpgrades_ricochet;
-        this.boomerang_timeBeforeTurn = this.timeAliveMax / 1f;
+        this.boomerang_timeBeforeTurn = this.timeAliveMax / 2f;
         float bulletSpeedVarient = this.weaponType.bulletSpeedVarient;
         float num1 = UnityEngine.Random.Range(1f - bulletSpeedVarient, 1f);
         float num2 = this.bulletSpeed * num1;
@@ -82,10 +82,6 @@ public class script_bullet : MonoBehaviour
 
     private void Update()
     {
-        if (!this.weaponType.electricShock)
-            this.Projectile();
-        else
-            this.ElectricUpdate();
         if (this.weaponType.electricShock)
         {
             this.ElectricUpdate();
@@ -259,9 +255,9 @@ public class script_bullet : MonoBehaviour
             Vector3 vector3_1 = Vector3.zero;
             Vector3 zero = Vector3.zero;
             RaycastHit hitInfo;
-            if (Physics.Raycast(new Ray(this.transform.position, this.transform.forward), out hitInfo))
+            Physics.Raycast(new Ray(this.transform.position, this.transform.forward), out hitInfo);
             {
-                if ((double)Vector3.Distance(this.transform.position, (hitInfo.collider).gameObject.transform.position) <= (double)this.weaponType.electricShockReach && (hitInfo.collider).gameObject.CompareTag("Enemy"))
+                if ((hitInfo.collider) != null && (double)Vector3.Distance(this.transform.position, (hitInfo.collider).gameObject.transform.position) <= (double)this.weaponType.electricShockReach && (hitInfo.collider).gameObject.CompareTag("Enemy"))
                 {
                     zero = (hitInfo.collider).gameObject.transform.position;
                     zero.y = 0.25f;
@@ -403,6 +399,7 @@ public class script_bullet : MonoBehaviour
 
     private void destroySelf()
     {
+        this.enabled = false;
         if (this.weaponType.spawnsObjectWhenHitsGround)
             this.spawnDroppedObject();
         if (this.weaponType.explosive)

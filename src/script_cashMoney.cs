@@ -66,6 +66,8 @@ public class script_cashMoney : MonoBehaviour
         else
         {
             this.target = this.nearestPlayer();
+            if (this.target == null)
+                return;
 
             Vector3 position = this.target.gameObject.transform.position;
             float num1 = Vector3.Distance(this.transform.position, position);
@@ -117,6 +119,6 @@ public class script_cashMoney : MonoBehaviour
             (n => Vector3.Distance(
                 this.transform.position,
                 n.gameObject.transform.position)
-            ).First<script_playerController>();
+            ).FirstOrDefault<script_playerController>();
     }
 }

@@ -318,7 +318,7 @@ public class script_enemy : MonoBehaviour
         int percentPerPhase = Mathf.FloorToInt(boss_maxHealth / boss_phaseCount);
         int healthDamageDone = Mathf.FloorToInt(boss_maxHealth - health);
         if (healthDamageDone > boss_maxHealth) { healthDamageDone = Mathf.FloorToInt(boss_maxHealth); }
-        boss_currentPhase = Mathf.FloorToInt(healthDamageDone / percentPerPhase);
+        boss_currentPhase = Mathf.Min(Mathf.FloorToInt(healthDamageDone / percentPerPhase), boss_phaseCount - 1);
 
         //Phase Upgrade
         if (lastPhase != boss_currentPhase && health > 0)
@@ -585,7 +585,7 @@ public class script_enemy : MonoBehaviour
             Quaternion finalRotation = Quaternion.LookRotation(target.transform.position - this.transform.position, Vector3.up) * Quaternion.Euler(new Vector3(0, offsetWithinVariable, 0));
             GameObject bulletObject = Instantiate(finalPrefab, this.transform.position, finalRotation);
 
-            if (!isWeapon) { return; }
+            if (!isWeapon) { continue; }
 
             //Apply custom bullet data
             script_bullet bulletObjectScript = bulletObject.GetComponent<script_bullet>();

@@ -4,6 +4,7 @@ public class script_mine : MonoBehaviour
 {
     public float damage;
     [SerializeField] GameObject explosionObject;
+    bool exploded;
 
     private void OnTriggerEnter(Collider other)
     {
@@ -15,6 +16,8 @@ public class script_mine : MonoBehaviour
 
     public void Explode()
     {
+        if (exploded) return;
+        exploded = true;
         GameObject explosion = Instantiate(explosionObject, transform.position, transform.rotation);
         explosion.GetComponent<script_explosion>().damage = damage;
         Destroy(gameObject);

@@ -289,7 +289,7 @@ public class script_playerController : MonoBehaviour {
 
             if (infiniteAmmo) ReloadTriggered(clipSpaceAvailable);
             else {
-                if (ammo < clipSpaceAvailable) clipSpaceAvailable = ammo;
+                if (ammo + clip < clipSpaceAvailable) clipSpaceAvailable = ammo + clip;
                 ReloadTriggered(clipSpaceAvailable);
             }
             

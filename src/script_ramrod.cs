@@ -83,7 +83,7 @@ public class script_ramrod : MonoBehaviour
 
         global.playerInfo[playerID].health -= damage;
 
-        players[playerID].GetComponent<script_playerController>().hitTime = global.player_hitTimeMax;
+        global.players[playerID].hitTime = global.player_hitTimeMax;
     }
 
     public void hitByBullet(float DamageDone)

@@ -65,12 +65,14 @@ public class BossTests : GameTest
     }
 
     [Theory]
-    [InlineData(19, -1)]
-    [InlineData(20, 1)]
-    [InlineData(41, 2)]
-    public void APhaseFollowsFromTheHealthLostAndStartsWithAKnockback(float damage, int phase)
+    [InlineData(60, 19, -1)]
+    [InlineData(60, 20, 1)]
+    [InlineData(60, 41, 2)]
+    [InlineData(61, 60, 2)] // 20 a phase, so the last phase's share runs past the third
+    public void APhaseFollowsFromTheHealthLostAndStartsWithAKnockback(float health, float damage, int phase)
     {
         StartBossWave();
+        Object.FindObjectOfType<script_bossIntro>().bossObject.GetComponent<script_enemy>().enemyType.health = health;
         var boss = BossAfterIntro();
         Input.SetAxis("Horizontal 1", -1);
         Input.SetAxis("Vertical 1", 1);

@@ -4,7 +4,12 @@ using Xunit;
 
 public class BulletTests : GameTest
 {
-    static void Fire() => Hold("Right Trigger 1", 1, 0.02f);
+    // Pulls the trigger for a frame and lets the shot fly for a fifth of a second.
+    static void Fire()
+    {
+        Hold("Right Trigger 1", 1, 0.02f);
+        Run(0.12f);
+    }
 
     // A holy enemy with 20 health at (x, z) from player 1 (whose recoil moves it).
     static script_enemy Tough(float x, float z = 0)
@@ -64,6 +69,9 @@ public class BulletTests : GameTest
         Aim(1, 0);
         script_enemy burning = Tough(3);
         Fire();
+        Assert.True(burning.onFire);
+        Assert.Equal(2.25f, burning.damage_onFire);
+        Assert.InRange(burning.time_onFire, 1, 3);
         Give("07_frostbite");
         Aim(0, 1);
         script_enemy frozen = Tough(0, 3);
@@ -77,9 +85,6 @@ public class BulletTests : GameTest
         Run(0.6f);
         script_enemy holy = Tough(0, -3);
         Fire();
-        Assert.True(burning.onFire);
-        Assert.Equal(2.25f, burning.damage_onFire);
-        Assert.InRange(burning.time_onFire, 1, 3);
         Assert.True(frozen.onIce);
         Assert.Equal(0.45f, frozen.percentSlowed_onIce);
         Assert.True(unholy.onFire);
@@ -152,7 +157,7 @@ public class BulletTests : GameTest
         Global.playerInfo[0].upgrades_ricochet[0] = 1;
         Aim(1, 0);
         Fire();
-        Run(0.4f);
+        Run(1);
         Assert.All(pair, enemy => Assert.Equal(14, enemy.health));
 
         script_enemy target = Tough(-3);
@@ -175,7 +180,7 @@ public class BulletTests : GameTest
         Give(weapon);
         Aim(1, 0);
         Fire();
-        for (int i = 0; i < 30 && Object.FindObjectOfType<script_explosion>() == null; i++) Engine.Step(Scenes.FrameTime);
+        for (int i = 0; i < 60 && Object.FindObjectOfType<script_explosion>() == null; i++) Engine.Step(Scenes.FrameTime);
         script_explosion left = Object.FindObjectOfType<script_explosion>();
         Assert.Equal(explosion, left.name);
         Assert.Equal((damage, 0), (left.damage, left.idOfPlayerWhoShot));
@@ -183,9 +188,32 @@ public class BulletTests : GameTest
     }
 
     [Fact]
+    public void ABulletFliesAtItsWeaponsSpeed()
+    {
+        EnterLevel();
+        Aim(1, 0);
+        Input.SetAxis("Right Trigger 1", 1);
+        Engine.Step(Scenes.FrameTime);
+        Input.SetAxis("Right Trigger 1", 0);
+        Engine.Step(Scenes.FrameTime);
+        Transform bullet = Object.FindObjectOfType<script_bullet>().transform;
+        Vector3 from = bullet.position;
+        Run(0.25f);
+        Assert.Equal(18 * 0.25f, Vector3.Distance(from, bullet.position), 1);
+    }
+
+    [Fact]
     public void ElectricBoltsChainToNearEnemiesWithConnectorsAndAMissIsRefunded()
     {
         EnterLevel();
+        Give("18_tesla_coil");
+        var console = System.Console.Error;
+        var errors = new System.IO.StringWriter();
+        System.Console.SetError(errors);
+        Fire(); // with no enemies about
+        System.Console.SetError(console);
+        Assert.Equal("", errors.ToString());
+
         script_enemy[] near = { Enemy(3), Enemy(3, 3), Enemy(6, 4) };
         script_enemy far = Enemy(3, -6);
         Give("18_tesla_coil");

@@ -41,10 +41,11 @@ public class EnemyTests : GameTest
         ShootAtEnemies(5);
         Assert.All(enemies, e => Assert.True(e == null));
         Assert.Equal(30, Global.leveling_experiencePool);
-        Assert.True(Global.playerInfo[0].cash >= 150 + 3 * 2 * 5);
         var remains = Object.FindObjectsOfType<script_deathObject>();
         Assert.Equal(3, remains.Length);
         Assert.All(remains.SelectMany(r => r.GetComponentsInChildren<Rigidbody>()), piece => Assert.True(piece.velocity.magnitude > 0));
+        Run(1);
+        Assert.True(Global.playerInfo[0].cash >= 150 + 3 * 2 * 5);
     }
 
     [Theory]

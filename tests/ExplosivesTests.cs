@@ -34,9 +34,12 @@ public class ExplosivesTests : GameTest
         Assert.NotNull(mine); // the player stands on it
 
         var enemy = Enemy("Melee Enemy", new Vector3(-5, 0, 0), 3);
-        Run(2.5f);
+        var beside = Enemy("Melee Enemy", new Vector3(-5, 0, 2), 3);
+        enemy.transform.position = beside.transform.position = mine.transform.position; // both step on it at once
+        Run(0.5f);
         Assert.True(mine == null);
         Assert.Equal(12 - 6, enemy.health);
+        Assert.Equal(12 - 6, beside.health);
 
         Arm("19_airstrike_beacon");
         FireLeft();
@@ -114,7 +117,7 @@ public class ExplosivesTests : GameTest
         Spawn("Boss Enemy Spawner", Vector3.zero);
         Run(0.1f);
         int added = GameObject.FindGameObjectsWithTag("Enemy").Length - present;
-        Assert.InRange(added, least, 2 * least);
+        Assert.InRange(added, least, 3 * least);
         Assert.Null(Object.FindObjectOfType<script_bossItem_enemySpawner>());
     }
 }

@@ -32,6 +32,19 @@ public class HazardTests : GameTest
     }
 
     [Fact]
+    public void ARamrodMarksTheHitPlayerAfterARespawn()
+    {
+        EnterLevel(2);
+        Global.playerInfo[0].health = 0;
+        Run(0.1f); // player 1 comes back in the intermission, after player 2
+        Hold("Horizontal 1", -1, 0.5f);
+        Press(KeyCode.Alpha2);
+        while (Global.playerInfo[0].health == 20) Engine.Step(Scenes.FrameTime);
+        Assert.True(Global.players[0].hitTime > 0);
+        Assert.Equal(0, Global.players[1].hitTime);
+    }
+
+    [Fact]
     public void TheRamrodSpawnerDropsRamrodsAroundPlayerOne()
     {
         EnterLevel();
@@ -58,7 +71,7 @@ public class HazardTests : GameTest
         {
             Input.SetAxis("RHorizontal 1", 1);
             Input.SetAxis("Right Trigger 1", 1);
-            Run(1.5f);
+            Run(2);
         }
         else
         {

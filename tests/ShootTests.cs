@@ -90,5 +90,10 @@ public class ShootTests : GameTest
         Assert.Equal(1, Played("clip_dry_fire"));
         Run(1.6f);
         Assert.Equal((6, 4), (Info.clip[0], Info.ammo[1]));
+
+        Info.clip[0] = 2; // a reload tops the clip up from the reserve
+        Press("X 1");
+        Run(1.6f);
+        Assert.Equal((6, 0), (Info.clip[0], Info.ammo[1]));
     }
 }
