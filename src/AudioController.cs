@@ -186,6 +186,8 @@ public class AudioController : MonoBehaviour
         ui.Stop();
         music.Stop();
         store_music.Stop();
+        store_music_volume = 0;
+        CancelInvoke();
         train.Stop();
     }
 
@@ -290,8 +292,10 @@ public class AudioController : MonoBehaviour
     {
         music.Stop();
         store_music.Stop();
-        // Zeroing the level makes the next PlayStoreMusic start playback again from silence.
+        // Zeroing the level, with no fade step left to raise it, makes the next PlayStoreMusic
+        // start playback again from silence.
         store_music_volume = 0;
+        CancelInvoke();
     }
 
     /// <summary>

@@ -392,7 +392,7 @@ public class Globals : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha4)) { debug_spawnObject(debugSpawnObject[3], debug_spawnAmount); }
         if (Input.GetKeyDown(KeyCode.Alpha5)) { debug_spawnObject(debugSpawnObject[4], debug_spawnAmount); }
 
-        if (Input.GetKeyDown(KeyCode.R)) { ResetGameSave(); }
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.R)) { ResetGameSave(); }
 
         if (Input.GetKeyDown(KeyCode.E))
         {
@@ -996,6 +996,8 @@ public class Globals : MonoBehaviour
     // Misc
     public void FadeToBlack()
     {
+        CancelInvoke("FadeFromBlack");
+        CancelInvoke("FadeToBlack");
         fadeToBlack_value += Time.deltaTime * fadeToBlack_speed;
 
         if (fadeToBlack_value < 1)

@@ -59,7 +59,7 @@ public class SaveManager : MonoBehaviour
     public void SetLaunchSequencePlanet(MapType planet)
     {
         GameSave save = CurrentSave();
-        save.launchSequence_planet = planet;
+        save.launchSequence_mapID = planet.mapID;
         SaveGame(save);
     }
 
@@ -85,5 +85,5 @@ public class GameSave
     public bool[] heroList;
     public bool[] costumeList;
     // launch sequence
-    public MapType launchSequence_planet;
+    public int launchSequence_mapID;
 }

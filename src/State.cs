@@ -38,7 +38,7 @@ public static class State
     };
     public static Color[] RankColors = new Color[]
     {
-        new Color(0f, 255f, 110f, 1f), new Color(0f, 255f, 250f, 1f), new Color(255f, 0f, 116f, 1f), new Color(255f, 200f, 0f, 1f), new Color(255f, 255f, 255f, 1f)
+        new Color32(0, 255, 110, 255), new Color32(0, 255, 250, 255), new Color32(255, 0, 116, 255), new Color32(255, 200, 0, 255), new Color32(255, 255, 255, 255)
     };
 
     // PLAYER

@@ -31,7 +31,7 @@ public class script_apiHandler : MonoBehaviour
     {
         var encoding = new System.Text.UTF8Encoding();
         byte[] body = encoding.GetBytes(payload);
-        var www = UnityWebRequest.Post(url, "POST");
+        using var www = UnityWebRequest.Post(url, "POST");
         www.uploadHandler = new UploadHandlerRaw(body);
         www.SetRequestHeader("Content-Type", "application/json");
         yield return www.SendWebRequest();
@@ -51,7 +51,7 @@ public class script_apiHandler : MonoBehaviour
     {
         var encoding = new System.Text.UTF8Encoding();
         byte[] body = encoding.GetBytes(payload);
-        var www = UnityWebRequest.Post(url, "POST");
+        using var www = UnityWebRequest.Post(url, "POST");
         www.uploadHandler = new UploadHandlerRaw(body);
         www.SetRequestHeader("Content-Type", "application/json");
         yield return www.SendWebRequest();
@@ -64,7 +64,7 @@ public class script_apiHandler : MonoBehaviour
         {
             GameSession gameSession = new GameSession();
             gameSession.id = System.Convert.ToInt32(www.downloadHandler.text);
-            File.WriteAllText(Application.dataPath + "/session_id.txt", JsonUtility.ToJson(gameSession));
+            File.WriteAllText(Application.persistentDataPath + "/session_id.txt", JsonUtility.ToJson(gameSession));
         }
     }
 

@@ -88,7 +88,7 @@ public class script_mapSelect_old : MonoBehaviour
         _info.planetID = lib_maps[selectedMap].planetID;
         _info.planetRotation = lib_maps[selectedMap].planetRotation;
         string json = JsonUtility.ToJson(_info);
-        System.IO.File.WriteAllText(Application.dataPath + "/launchSequence_planetInfo", json);
+        System.IO.File.WriteAllText(Application.persistentDataPath + "/launchSequence_planetInfo", json);
 
         SceneManager.LoadScene(sceneName);
     }
@@ -219,6 +219,7 @@ public class script_mapSelect_old : MonoBehaviour
 
     void FadeToBlack()
     {
+        CancelInvoke();
         fadeToBlack_value += Time.deltaTime * fadeToBlack_speed;
         if (fadeToBlack_value < 1)
         {

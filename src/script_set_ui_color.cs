@@ -35,10 +35,12 @@ public class script_set_ui_color : MonoBehaviour
 
     public void SetState(bool _disabled) {
         disabled = _disabled;
+        UpdateColors();
     }
 
     public void SwitchState() {
         disabled = !disabled;
+        UpdateColors();
     }
 
     void UpdateColors() {
@@ -47,7 +49,7 @@ public class script_set_ui_color : MonoBehaviour
             text.color = color_set.text_disabled;
             if(header != null) {
                 header.color = color_set.background_disabled;
-                header_text.color = color_set.background_disabled;
+                header_text.color = color_set.text_disabled;
             }
         } else {
             background.color = color_set.background;

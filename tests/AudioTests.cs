@@ -57,6 +57,18 @@ public class AudioTests : GameTest
         Assert.InRange(music.volume, 0.4f, 0.6f);
         Run(1.2f);
         Assert.False(music.isPlaying);
+
+        // Stopping all sound at full volume, or the music mid-fade, lets the next store music start.
+        State.AudioController.PlayStoreMusic();
+        Run(2);
+        State.AudioController.StopAll();
+        State.AudioController.PlayStoreMusic();
+        Assert.True(music.isPlaying);
+        Run(0.3f);
+        State.AudioController.StopMusic();
+        Run(0.3f);
+        State.AudioController.PlayStoreMusic();
+        Assert.True(music.isPlaying);
     }
 
     [Theory]

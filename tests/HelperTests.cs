@@ -97,6 +97,10 @@ public class HelperTests : GameTest
         Press("Start 1");
         Image background = Global.hudPauseMenu.GetComponentsInChildren<Image>().Single(i => i.name == "background");
         Assert.Equal(State.UiPrimary.background, background.color);
-        Assert.Equal(State.UiPrimary.header_text, Global.hudPauseMenu.GetComponentsInChildren<TextMeshProUGUI>().Single(t => t.name == "header_text").color);
+        TextMeshProUGUI header = Global.hudPauseMenu.GetComponentsInChildren<TextMeshProUGUI>().Single(t => t.name == "header_text");
+        Assert.Equal(State.UiPrimary.header_text, header.color);
+        Global.hudPauseMenu.GetComponentInChildren<script_set_ui_color>().SetState(true);
+        Assert.Equal(State.UiPrimary.background_disabled, background.color);
+        Assert.Equal(State.UiPrimary.text_disabled, header.color);
     }
 }

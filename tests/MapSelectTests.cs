@@ -38,6 +38,20 @@ public class MapSelectTests : GameTest
         Press("A 1");
         Run(1.5f);
         Assert.Equal("map_station", SceneManager.GetActiveScene().name);
-        Assert.Equal("Station", Global.saveManager.CurrentSave().launchSequence_planet.mapName);
+        Assert.Equal(1, Global.saveManager.CurrentSave().launchSequence_mapID);
+    }
+
+    [Fact]
+    public void ChoosingTheMapTwiceLeavesTheHubOnce()
+    {
+        JoinHub(1);
+        Press(KeyCode.E);
+        Hold("Horizontal 1", 1, 1);
+        Press("A 1");
+        Press("A 1");
+        Press("A 1");
+        Run(1.5f);
+        Assert.Equal("map_canyon", SceneManager.GetActiveScene().name);
+        Assert.Equal(100, Global.saveManager.CurrentSave().heroExperience[0]);
     }
 }

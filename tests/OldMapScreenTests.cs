@@ -9,7 +9,7 @@ public class OldMapScreenTests : GameTest
     [Fact]
     public void DpadMovesThroughUnlockedMapsAndAWritesThePlanetInfoAndLoadsTheMap()
     {
-        string planetInfo = Application.dataPath + "/launchSequence_planetInfo";
+        string planetInfo = Application.persistentDataPath + "/launchSequence_planetInfo";
         File.Delete(planetInfo);
         Run(0.1f);
         EditSave(save => save.mapsUnlocked[1] = true);
@@ -31,6 +31,17 @@ public class OldMapScreenTests : GameTest
         Run(1.4f);
         Assert.Equal("map_station", SceneManager.GetActiveScene().name);
         Assert.Contains("\"planetID\":1", File.ReadAllText(planetInfo));
+    }
+
+    [Fact]
+    public void APressWhileTheScreenFadesInStillLoadsTheMap()
+    {
+        Run(0.1f);
+        Scenes.BuildOldMapSelect();
+        Run(0.3f);
+        Press("A 1");
+        Run(1.4f);
+        Assert.Equal("map_canyon", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

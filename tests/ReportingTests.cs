@@ -15,7 +15,7 @@ public class ReportingTests : GameTest, IDisposable
     readonly Process server;
     readonly StringWriter log = new StringWriter();
     readonly TextWriter console = Console.Out;
-    readonly string sessionFile = Application.dataPath + "/session_id.txt";
+    static string sessionFile => Application.persistentDataPath + "/session_id.txt";
     readonly script_apiHandler api;
 
     public ReportingTests()

@@ -5,7 +5,7 @@ using Xunit;
 public class SaveFileTests : GameTest
 {
     [Fact]
-    public void UnlocksRankUpAndLaunchPlanetChangeTheSaveOnDiskAndRResetsIt()
+    public void UnlocksRankUpAndLaunchPlanetChangeTheSaveOnDiskAndRResetsItInADebugBuild()
     {
         JoinHub();
         SaveManager saves = Global.saveManager;
@@ -22,10 +22,25 @@ public class SaveFileTests : GameTest
         Assert.Equal(new[] { 1, 2 }, onDisk.heroRank[..2]);
         Assert.True(onDisk.costumeList[bipod.costumes[0].costumeID]);
         Assert.False(onDisk.costumeList[bipod.costumes[1].costumeID]);
-        Assert.Same(station, saves.CurrentSave().launchSequence_planet);
+        Assert.Equal(station.mapID, saves.CurrentSave().launchSequence_mapID);
 
+        Debug.isDebugBuild = false;
+        Press(KeyCode.R);
+        Debug.isDebugBuild = true;
+        Assert.True(saves.CurrentSave().heroList[1]);
         Press(KeyCode.R);
         Assert.Equal(JsonUtility.ToJson(State.BlankSave), File.ReadAllText(Application.persistentDataPath + "/gameSave.json"));
         Assert.False(saves.CurrentSave().heroList[1]);
+    }
+
+    [Fact]
+    public void TheLaunchPlanetOutlastsARestart()
+    {
+        Run(0.1f);
+        new SaveManager().SetLaunchSequencePlanet(Resources.Load<MapType>("Maps/1. map_station"));
+        Engine.Reset();
+        Scenes.Start();
+        Run(0.1f);
+        Assert.Equal(1, new SaveManager().CurrentSave().launchSequence_mapID);
     }
 }

@@ -218,6 +218,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
+
+        // The stand-in runs as the editor does; the host may set it to run as a release build.
+        public static bool isDebugBuild = true;
     }
 
     public static class Application

@@ -24,7 +24,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -47,6 +47,9 @@ namespace UnityEngine.Networking
             new UnityWebRequest(uri, "POST") { uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(postData)) };
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
+
+        // Unity frees the request's native buffers here; this managed request holds none.
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
