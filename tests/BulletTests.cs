@@ -4,11 +4,19 @@ using Xunit;
 
 public class BulletTests : GameTest
 {
-    // Pulls the trigger for a frame and lets the shot fly for a fifth of a second.
+    // Pulls the trigger for a frame and lets the shot fly for about a quarter of a second.
     static void Fire()
     {
         Hold("Right Trigger 1", 1, 0.02f);
         Run(0.12f);
+    }
+
+    // Holds the trigger down for exactly one frame.
+    static void PullTrigger()
+    {
+        Input.SetAxis("Right Trigger 1", 1);
+        Engine.Step(Scenes.FrameTime);
+        Input.SetAxis("Right Trigger 1", 0);
     }
 
     // A holy enemy with 20 health at (x, z) from player 1 (whose recoil moves it).
@@ -103,9 +111,7 @@ public class BulletTests : GameTest
         Give(weapon);
         Global.playerInfo[0].upgrades_ricochet[0] = upgrade;
         Aim(0, 1);
-        Input.SetAxis("Right Trigger 1", 1);
-        Engine.Step(Scenes.FrameTime);
-        Input.SetAxis("Right Trigger 1", 0);
+        PullTrigger();
         script_bullet bullet = Object.FindObjectOfType<script_bullet>();
         int turns = 0;
         for (Vector3 heading = Vector3.forward; bullet != null; Engine.Step(Scenes.FrameTime))
@@ -192,9 +198,7 @@ public class BulletTests : GameTest
     {
         EnterLevel();
         Aim(1, 0);
-        Input.SetAxis("Right Trigger 1", 1);
-        Engine.Step(Scenes.FrameTime);
-        Input.SetAxis("Right Trigger 1", 0);
+        PullTrigger();
         Engine.Step(Scenes.FrameTime);
         Transform bullet = Object.FindObjectOfType<script_bullet>().transform;
         Vector3 from = bullet.position;
@@ -223,9 +227,7 @@ public class BulletTests : GameTest
         Assert.All(near, enemy => Assert.Equal(3, enemy.health));
 
         Aim(1, 0);
-        Input.SetAxis("Right Trigger 1", 1);
-        Engine.Step(Scenes.FrameTime);
-        Input.SetAxis("Right Trigger 1", 0);
+        PullTrigger();
         Engine.Step(Scenes.FrameTime);
         Assert.All(near, enemy => Assert.Equal(1, enemy.health));
         Assert.Equal(3, far.health);
