@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,7 +5,7 @@ using UnityEngine;
 public class script_bullet : MonoBehaviour
 {
     private int[] enemiesHitIDList = new int[1];
-    private UnityEngine.Material[] electric_material = new UnityEngine.Material[2];
+    private Material[] electric_material = new Material[2];
     private Globals global;
     [HideInInspector]
     public WeaponType weaponType;
@@ -45,9 +44,9 @@ public class script_bullet : MonoBehaviour
 
     private void Awake()
     {
-        if (!(GameObject.Find("Globals") != (UnityEngine.Object) null))
+        if (GameObject.Find("Globals") == null)
           return;
-        this.global = GameObject.Find("Globals").GetComponent<Globals>().GetComponent<Globals>();
+        this.global = GameObject.Find("Globals").GetComponent<Globals>();
     }
 
     private void Start()
@@ -60,23 +59,22 @@ public class script_bullet : MonoBehaviour
         this.ricochetTimes = this.weaponType.ricochetTimesBeforeDestroy + this.weaponUpgrades_ricochet;
         this.boomerang_timeBeforeTurn = this.timeAliveMax / 2f;
         float bulletSpeedVarient = this.weaponType.bulletSpeedVarient;
-        float num1 = UnityEngine.Random.Range(1f - bulletSpeedVarient, 1f);
-        float num2 = this.bulletSpeed * num1;
-        this.timeAlive *= num1;
+        float speedFactor = Random.Range(1f - bulletSpeedVarient, 1f);
+        this.timeAlive *= speedFactor;
         this.timeAliveMax = this.timeAlive;
-        this.bulletSpeed = num2;
+        this.bulletSpeed *= speedFactor;
         if (this.bulletType.multipleMaterials)
-            this.GetComponentInChildren<Renderer>().material = this.bulletType.materialOptions[UnityEngine.Random.Range(0, this.bulletType.materialOptions.Length)];
+            this.GetComponentInChildren<Renderer>().material = this.bulletType.materialOptions[Random.Range(0, this.bulletType.materialOptions.Length)];
         if (this.bulletType.multipleSprites)
-            this.GetComponentInChildren<SpriteRenderer>().material = this.bulletType.spriteOptions[UnityEngine.Random.Range(0, this.bulletType.spriteOptions.Length)];
+            this.GetComponentInChildren<SpriteRenderer>().material = this.bulletType.spriteOptions[Random.Range(0, this.bulletType.spriteOptions.Length)];
         if (this.weaponType.electricShock)
         {
             this.timeAlive = this.weaponType.electricShockRefreshRate;
             this.Electric();
         }
         if (this.weaponType.dropsObject)
-            UnityEngine.Object.Destroy((UnityEngine.Object) this);
-        this.rotationSpeed = UnityEngine.Random.Range(-this.weaponType.bulletRotationRange, this.weaponType.bulletRotationRange);
+            Destroy(this);
+        this.rotationSpeed = Random.Range(-this.weaponType.bulletRotationRange, this.weaponType.bulletRotationRange);
         this.Invoke("destroySelf", this.timeAlive);
     }
 
@@ -98,14 +96,14 @@ public class script_bullet : MonoBehaviour
     {
         this.timeAlive -= Time.deltaTime;
 
-        Vector3 vector = this.transform.position;
-        vector.y = 0.25f;
+        Vector3 rayOrigin = this.transform.position;
+        rayOrigin.y = 0.25f;
 
         RaycastHit raycastHit;
-        bool flag = Physics.Raycast(new Ray(vector, this.transform.TransformDirection(Vector3.forward)), out raycastHit);
+        bool isHit = Physics.Raycast(new Ray(rayOrigin, this.transform.TransformDirection(Vector3.forward)), out raycastHit);
 
-        bool flag2 = false;
-        if ((UnityEngine.Object)raycastHit.collider != (UnityEngine.Object)null)
+        bool alreadyHit = false;
+        if (raycastHit.collider != null)
         {
             if (raycastHit.collider.CompareTag("Enemy") && !this.weaponType.canReHitEnemy)
             {
@@ -113,22 +111,22 @@ public class script_bullet : MonoBehaviour
                 for (int index = 0; index < this.enemiesHitIDList.Length; ++index)
                 {
                     if (this.enemiesHitIDList[index] == instanceID)
-                        flag2 = true;
+                        alreadyHit = true;
                 }
             }
-            if (flag && (double)raycastHit.distance <= (double)this.bulletSpeed * (double)Time.deltaTime && raycastHit.collider.tag == "Player Rigidbody" && this.idOfPlayerWhoShotMe == 5)
+            if (isHit && raycastHit.distance <= this.bulletSpeed * Time.deltaTime && raycastHit.collider.tag == "Player Rigidbody" && this.idOfPlayerWhoShotMe == 5)
             {
                 this.hitPlayerID(raycastHit.collider.transform.parent.gameObject.GetComponent<script_playerController>().playerID);
                 this.destroySelf();
             }
-            else if (flag && (double)raycastHit.distance <= (double)this.bulletSpeed * (double)Time.deltaTime && raycastHit.collider.tag == "Enemy" && !flag2)
+            else if (isHit && raycastHit.distance <= this.bulletSpeed * Time.deltaTime && raycastHit.collider.tag == "Enemy" && !alreadyHit)
             {
                 float damage = this.damage;
                 float health = raycastHit.collider.GetComponent<script_enemy>().health;
 
                 if (damage > health)
                     damage = health;
-                if (damage < 0.0)
+                if (damage < 0f)
                     damage = 0.0f;
 
                 if (this.idOfPlayerWhoShotMe != 5)
@@ -136,39 +134,39 @@ public class script_bullet : MonoBehaviour
 
                 this.global.track_damageDealt_weaponSpecific[this.weaponType.category] += damage;
 
-                script_enemy component = raycastHit.collider.GetComponent<script_enemy>();
-                this.randomChecksWhenHittingEnemy(component);
-                component.hitByBullet(this.damage);
-                component.lastShotPosition = this.positionOfPlayerWhoShotMe;
-                component.lastShotExplosive = this.weaponType.explosive;
-                component.addKnockback(this.knockbackDirection, this.knockbackAmount);
+                script_enemy enemy = raycastHit.collider.GetComponent<script_enemy>();
+                this.randomChecksWhenHittingEnemy(enemy);
+                enemy.hitByBullet(this.damage);
+                enemy.lastShotPosition = this.positionOfPlayerWhoShotMe;
+                enemy.lastShotExplosive = this.weaponType.explosive;
+                enemy.addKnockback(this.knockbackDirection, this.knockbackAmount);
                 if (this.weaponType.isFire)
                 {
-                    component.onFire = true;
-                    if ((double)component.time_onFire < (double)this.weaponType.time_onFire)
-                        component.time_onFire = this.weaponType.time_onFire;
-                    if ((double)component.damage_onFire < (double)this.weaponType.damage_onFire)
-                        component.damage_onFire = this.fire_damage;
+                    enemy.onFire = true;
+                    if (enemy.time_onFire < this.weaponType.time_onFire)
+                        enemy.time_onFire = this.weaponType.time_onFire;
+                    if (enemy.damage_onFire < this.weaponType.damage_onFire)
+                        enemy.damage_onFire = this.fire_damage;
                 }
 
                 if (this.weaponType.isIce)
                 {
-                    component.onIce = true;
+                    enemy.onIce = true;
 
-                    if ((double)component.time_onIce < (double)this.weaponType.time_onIce)
-                        component.time_onIce = this.weaponType.time_onIce;
+                    if (enemy.time_onIce < this.weaponType.time_onIce)
+                        enemy.time_onIce = this.weaponType.time_onIce;
 
-                    if ((double)component.percentSlowed_onIce < (double)this.weaponType.percentSlowed_onIce)
-                        component.percentSlowed_onIce = this.weaponType.percentSlowed_onIce;
+                    if (enemy.percentSlowed_onIce < this.weaponType.percentSlowed_onIce)
+                        enemy.percentSlowed_onIce = this.weaponType.percentSlowed_onIce;
                 }
 
                 if (this.weaponType.isAcid)
                 {
-                    component.onAcid = true;
-                    if ((double)component.time_onAcid < (double)this.weaponType.time_onAcid)
-                        component.time_onAcid = this.weaponType.time_onAcid;
-                    if ((double)component.percentWeakened_onAcid < (double)this.weaponType.percentWeakened_onAcid)
-                        component.percentWeakened_onAcid = this.weaponType.percentWeakened_onAcid;
+                    enemy.onAcid = true;
+                    if (enemy.time_onAcid < this.weaponType.time_onAcid)
+                        enemy.time_onAcid = this.weaponType.time_onAcid;
+                    if (enemy.percentWeakened_onAcid < this.weaponType.percentWeakened_onAcid)
+                        enemy.percentWeakened_onAcid = this.weaponType.percentWeakened_onAcid;
                 }
 
                 --this.enemyHitCount;
@@ -178,19 +176,19 @@ public class script_bullet : MonoBehaviour
                 }
                 else
                 {
-                    int[] numArray = this.enemiesHitIDList;
-                    this.enemiesHitIDList = new int[numArray.Length + 1];
-                    for (int index = 0; index < numArray.Length; ++index)
-                        this.enemiesHitIDList[index] = numArray[index];
+                    int[] previousHits = this.enemiesHitIDList;
+                    this.enemiesHitIDList = new int[previousHits.Length + 1];
+                    for (int index = 0; index < previousHits.Length; ++index)
+                        this.enemiesHitIDList[index] = previousHits[index];
                     this.enemiesHitIDList[this.enemiesHitIDList.Length - 1] = raycastHit.collider.GetInstanceID();
                 }
             }
-            else if (flag && (double)raycastHit.distance <= (double)this.bulletSpeed * (double)Time.deltaTime && raycastHit.collider.tag == "Ramrod")
+            else if (isHit && raycastHit.distance <= this.bulletSpeed * Time.deltaTime && raycastHit.collider.tag == "Ramrod")
             {
                 raycastHit.collider.GetComponent<script_ramrod>().hitByBullet(this.damage);
                 this.destroySelf();
             }
-            else if (flag && (double)raycastHit.distance <= (double)this.bulletSpeed * (double)Time.deltaTime && raycastHit.collider.tag == "Wall")
+            else if (isHit && raycastHit.distance <= this.bulletSpeed * Time.deltaTime && raycastHit.collider.tag == "Wall")
             {
                 if (this.ricochetTimes <= 0)
                 {
@@ -199,14 +197,13 @@ public class script_bullet : MonoBehaviour
                 else
                 {
                     --this.ricochetTimes;
-                    float y1 = this.transform.rotation.eulerAngles.y;
-                    float y2 = ((Component)raycastHit.collider).gameObject.transform.rotation.eulerAngles.y;
-                    float num = 0.0f;
-                    if ((double)y2 != 0.0)
-                        num = (double)y1 > 180.0 ? 180f : -180f;
-                    float y3 = (float)(180.0 - (double)y1 + (double)num);
+                    float bulletAngle = this.transform.rotation.eulerAngles.y;
+                    float wallAngle = raycastHit.collider.gameObject.transform.rotation.eulerAngles.y;
+                    float turnedWallOffset = 0.0f;
+                    if (wallAngle != 0f)
+                        turnedWallOffset = bulletAngle > 180f ? 180f : -180f;
                     Vector3 eulerAngles = this.transform.rotation.eulerAngles;
-                    eulerAngles.y = y3;
+                    eulerAngles.y = 180f - bulletAngle + turnedWallOffset;
                     this.transform.rotation = Quaternion.Euler(eulerAngles);
                 }
             }
@@ -214,17 +211,17 @@ public class script_bullet : MonoBehaviour
 
         this.transform.Translate(Vector3.forward * Time.deltaTime * this.bulletSpeed);
 
-        if (this.weaponType.randomRotationChange && (double)UnityEngine.Random.Range(0, 100) <= (double)this.weaponType.randomRotationChangeChance)
-            this.rotationSpeed = UnityEngine.Random.Range(-this.weaponType.bulletRotationRange, this.weaponType.bulletRotationRange);
+        if (this.weaponType.randomRotationChange && Random.Range(0, 100) <= this.weaponType.randomRotationChangeChance)
+            this.rotationSpeed = Random.Range(-this.weaponType.bulletRotationRange, this.weaponType.bulletRotationRange);
         this.transform.rotation *= Quaternion.Euler(new Vector3(0.0f, this.rotationSpeed, 0.0f));
 
         if (this.weaponType.boomerang)
         {
-            if ((double)this.boomerang_timeBeforeTurn > 0.0)
+            if (this.boomerang_timeBeforeTurn > 0f)
             {
                 this.boomerang_timeBeforeTurn -= Time.deltaTime;
             }
-            else if ((double)this.boomerang_timeBeforeTurn <= 0.0 && (double)this.boomerang_timeBeforeTurn > -999.0)
+            else if (this.boomerang_timeBeforeTurn <= 0f && this.boomerang_timeBeforeTurn > -999f)
             {
                 this.transform.rotation *= Quaternion.Euler(new Vector3(0.0f, 180f, 0.0f));
                 this.boomerang_timeBeforeTurn = -1000f;
@@ -232,15 +229,12 @@ public class script_bullet : MonoBehaviour
         }
         float fraction = (this.timeAliveMax - this.timeAlive) / this.timeAliveMax;
 
-        float num1 = this.fallSpeed * fraction * Time.deltaTime;
-        this.transform.position += new Vector3(0.0f, num1, 0.0f);
-        if ((double)this.transform.position.y <= -0.5)
+        this.transform.position += new Vector3(0.0f, this.fallSpeed * fraction * Time.deltaTime, 0.0f);
+        if (this.transform.position.y <= -0.5f)
             this.destroySelf();
         if (this.fadeSprite)
-        {
-            float num2 = this.timeAlive / this.timeAliveMax;
-            this.GetComponentInChildren<SpriteRenderer>().color = new Color(1f, 1f, 1f, num2);
-        }
+            this.GetComponentInChildren<SpriteRenderer>().color = new Color(1f, 1f, 1f, this.timeAlive / this.timeAliveMax);
+
     }
 
     private void Electric()
@@ -251,21 +245,21 @@ public class script_bullet : MonoBehaviour
         }
         else
         {
-            List<int> intList = new List<int> { };
-            Vector3 vector3_1 = Vector3.zero;
-            Vector3 zero = Vector3.zero;
+            List<int> hitEnemyIDs = new List<int> { };
+            Vector3 boltStart = Vector3.zero;
+            Vector3 firstEnemyPosition = Vector3.zero;
             RaycastHit hitInfo;
             Physics.Raycast(new Ray(this.transform.position, this.transform.forward), out hitInfo);
             {
-                if ((hitInfo.collider) != null && (double)Vector3.Distance(this.transform.position, (hitInfo.collider).gameObject.transform.position) <= (double)this.weaponType.electricShockReach && (hitInfo.collider).gameObject.CompareTag("Enemy"))
+                if (hitInfo.collider != null && Vector3.Distance(this.transform.position, hitInfo.collider.gameObject.transform.position) <= this.weaponType.electricShockReach && hitInfo.collider.gameObject.CompareTag("Enemy"))
                 {
-                    zero = (hitInfo.collider).gameObject.transform.position;
-                    zero.y = 0.25f;
-                    intList.Add((hitInfo.collider).gameObject.GetInstanceID());
-                    vector3_1 = (hitInfo.collider).gameObject.transform.position;
-                    vector3_1.y = 0.25f;
-                    (hitInfo.collider).GetComponent<script_enemy>().hitByBullet(this.damage);
-                    (hitInfo.collider).GetComponent<script_enemy>().lastShotPosition = this.positionOfPlayerWhoShotMe;
+                    firstEnemyPosition = hitInfo.collider.gameObject.transform.position;
+                    firstEnemyPosition.y = 0.25f;
+                    hitEnemyIDs.Add(hitInfo.collider.gameObject.GetInstanceID());
+                    boltStart = hitInfo.collider.gameObject.transform.position;
+                    boltStart.y = 0.25f;
+                    hitInfo.collider.GetComponent<script_enemy>().hitByBullet(this.damage);
+                    hitInfo.collider.GetComponent<script_enemy>().lastShotPosition = this.positionOfPlayerWhoShotMe;
                     State.AudioController.PlayGunshot(this.weaponType.electricalSound);
                 }
                 else
@@ -280,81 +274,78 @@ public class script_bullet : MonoBehaviour
             SpriteRenderer[] componentsInChildren = this.gameObject.GetComponentsInChildren<SpriteRenderer>();
             this.electric_material[0] = componentsInChildren[0].material;
             this.electric_material[1] = componentsInChildren[1].material;
-            Transform transform = this.transform;
-            Vector3 position1 = transform.position;
-            Vector3 worldPosition = zero;
+            Vector3 position = this.transform.position;
 
-            Quaternion quaternion = Quaternion.LookRotation(worldPosition - position1);
+            Quaternion quaternion = Quaternion.LookRotation(firstEnemyPosition - position);
             quaternion *= Quaternion.Euler(new Vector3(0.0f, -90f, 0.0f));
 
-            transform.rotation = quaternion;
+            this.transform.rotation = quaternion;
             Vector3 localScale = this.transform.localScale;
-            localScale.x = Vector3.Distance(position1, worldPosition);
+            localScale.x = Vector3.Distance(position, firstEnemyPosition);
             this.transform.localScale = localScale;
 
-            for (int index1 = 1; index1 < this.weaponType.electricShockEnemyCount; ++index1)
+            for (int chainIndex = 1; chainIndex < this.weaponType.electricShockEnemyCount; ++chainIndex)
             {
                 GameObject[] gameObjectsWithTag = GameObject.FindGameObjectsWithTag("Enemy");
-                int index2 = UnityEngine.Random.Range(0, gameObjectsWithTag.Length);
-                bool flag = false;
-                int index3 = index2;
+                int startIndex = Random.Range(0, gameObjectsWithTag.Length);
+                bool searchStarted = false;
+                int index = startIndex;
 
-                while (index3 < 100)
+                while (index < 100)
                 {
-                    if (index3 >= gameObjectsWithTag.Length)
-                        index3 = 0;
+                    if (index >= gameObjectsWithTag.Length)
+                        index = 0;
 
-                    if (flag && index3 == index2)
+                    if (searchStarted && index == startIndex)
                     {
-                        index3 = 100;
+                        index = 100;
                     }
                     else
                     {
-                        flag = true;
+                        searchStarted = true;
 
-                        if ((double)Vector3.Distance(gameObjectsWithTag[index3].transform.position, vector3_1) <= (double)this.weaponType.electricShockReach)
+                        if (Vector3.Distance(gameObjectsWithTag[index].transform.position, boltStart) <= this.weaponType.electricShockReach)
                         {
-                            bool check3 = false;
-                            for (int index4 = 0; index4 < intList.Count; ++index4)
+                            bool alreadyHit = false;
+                            for (int hitIndex = 0; hitIndex < hitEnemyIDs.Count; ++hitIndex)
                             {
-                                if (gameObjectsWithTag[index3].GetInstanceID() == intList[index4])
-                                    check3 = true;
+                                if (gameObjectsWithTag[index].GetInstanceID() == hitEnemyIDs[hitIndex])
+                                    alreadyHit = true;
                             }
 
-                            if (!check3)
+                            if (!alreadyHit)
                             {
-                                Vector3 vector3_2 = gameObjectsWithTag[index3].transform.position;
-                                vector3_2.y = 0.25f;
-                                Vector3 vector3_3 = vector3_2 - vector3_1;
+                                Vector3 boltEnd = gameObjectsWithTag[index].transform.position;
+                                boltEnd.y = 0.25f;
 
-                                Ray ray = new Ray(vector3_1, vector3_3);
-                                if (!Physics.Raycast(ray, out RaycastHit canHitHit) || !(canHitHit.collider).gameObject.CompareTag("Wall"))
+                                Ray ray = new Ray(boltStart, boltEnd - boltStart);
+                                if (!Physics.Raycast(ray, out RaycastHit wallHit) || !wallHit.collider.gameObject.CompareTag("Wall"))
                                 {
-                                    intList.Add(gameObjectsWithTag[index3].GetInstanceID());
-                                    script_enemy component = gameObjectsWithTag[index3].GetComponent<script_enemy>();
-                                    component.hitByBullet(this.damage);
-                                    component.lastShotPosition = this.positionOfPlayerWhoShotMe;
-                                    Vector3 localScale1 = this.transform.localScale;
-                                    localScale1.x = Vector3.Distance(vector3_1, vector3_2);
+                                    hitEnemyIDs.Add(gameObjectsWithTag[index].GetInstanceID());
+                                    script_enemy enemy = gameObjectsWithTag[index].GetComponent<script_enemy>();
+                                    enemy.hitByBullet(this.damage);
+                                    enemy.lastShotPosition = this.positionOfPlayerWhoShotMe;
+                                    Vector3 boltScale = this.transform.localScale;
+                                    boltScale.x = Vector3.Distance(boltStart, boltEnd);
 
-                                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.weaponType.electrickShockObject);
-                                    script_electricBoltConnector component1 = gameObject.GetComponent<script_electricBoltConnector>();
+                                    GameObject bolt = Instantiate(this.weaponType.electrickShockObject);
+                                    script_electricBoltConnector connector = bolt.GetComponent<script_electricBoltConnector>();
 
-                                    gameObject.transform.position = vector3_1;
-                                    gameObject.transform.localScale = localScale1;
-                                    component1.SetRotation(vector3_2);
-                                    component1.timeAlive = this.timeAlive;
-                                    component1.timeAliveMax = this.timeAliveMax;
+                                    bolt.transform.position = boltStart;
+                                    bolt.transform.localScale = boltScale;
+                                    connector.SetRotation(boltEnd);
+                                    connector.timeAlive = this.timeAlive;
+                                    connector.timeAliveMax = this.timeAliveMax;
 
-                                    vector3_1 = vector3_2;
-                                    vector3_1.y = 0.25f;
-                                    index3 = 100;
+                                    boltStart = boltEnd;
+                                    boltStart.y = 0.25f;
+                                    index = 100;
                                 }
                             }
                         }
                     }
 
-                    ++index3;
+                    ++index;
                 }
             }
         }
@@ -363,9 +354,8 @@ public class script_bullet : MonoBehaviour
     private void ElectricUpdate()
     {
         this.timeAlive -= Time.deltaTime * 2f;
-        float num = this.timeAlive / this.timeAliveMax;
         Color color = this.electric_material[0].color;
-        color.a = num;
+        color.a = this.timeAlive / this.timeAliveMax;
         this.electric_material[0].color = color;
         this.electric_material[1].color = color;
     }
@@ -375,8 +365,8 @@ public class script_bullet : MonoBehaviour
         GameObject[] gameObjectsWithTag = GameObject.FindGameObjectsWithTag("Enemy");
         for (int index = 0; index < gameObjectsWithTag.Length; ++index)
         {
-            float num = Vector3.Distance(position, gameObjectsWithTag[index].transform.position);
-            double electricShockReach = (double)this.weaponType.electricShockReach;
+            float distance = Vector3.Distance(position, gameObjectsWithTag[index].transform.position);
+            float electricShockReach = this.weaponType.electricShockReach;
         }
         return Vector3.zero;
     }
@@ -385,7 +375,7 @@ public class script_bullet : MonoBehaviour
     {
         if (!enemyScript.holy && this.weaponType.holyDamage)
         {
-            if ((double)enemyScript.damage_onFire < 1.0)
+            if (enemyScript.damage_onFire < 1f)
                 enemyScript.damage_onFire = 1f;
             enemyScript.time_onFire = 999f;
             enemyScript.onFire = true;
@@ -404,32 +394,32 @@ public class script_bullet : MonoBehaviour
             this.spawnDroppedObject();
         if (this.weaponType.explosive)
         {
-            GameObject gameObject1;
+            GameObject explosion;
             if (this.weaponType.explosionObject.Length != 0)
             {
                 GameObject[] explosionObject = this.weaponType.explosionObject;
-                int index = UnityEngine.Random.Range(0, explosionObject.Length);
-                gameObject1 = UnityEngine.Object.Instantiate<GameObject>(explosionObject[index], this.gameObject.transform.position, this.gameObject.transform.rotation);
+                explosion = Instantiate(explosionObject[Random.Range(0, explosionObject.Length)], this.gameObject.transform.position, this.gameObject.transform.rotation);
             }
             else if (this.weaponType.tinyExplosion)
             {
-                gameObject1 = UnityEngine.Object.Instantiate<GameObject>(this.global.tinyExplosionObject, this.gameObject.transform.position, this.gameObject.transform.rotation);
+                explosion = Instantiate(this.global.tinyExplosionObject, this.gameObject.transform.position, this.gameObject.transform.rotation);
             }
             else
             {
-                gameObject1 = UnityEngine.Object.Instantiate<GameObject>(this.global.explosionObject, this.gameObject.transform.position, this.gameObject.transform.rotation);
+                explosion = Instantiate(this.global.explosionObject, this.gameObject.transform.position, this.gameObject.transform.rotation);
             }
-            gameObject1.GetComponent<script_explosion>().damage = this.explosive_damage;
-            gameObject1.GetComponent<script_explosion>().idOfPlayerWhoShot = this.idOfPlayerWhoShotMe;
+            explosion.GetComponent<script_explosion>().damage = this.explosive_damage;
+            explosion.GetComponent<script_explosion>().idOfPlayerWhoShot = this.idOfPlayerWhoShotMe;
         }
-        UnityEngine.Object.Destroy(this.gameObject);
+        Destroy(this.gameObject);
     }
 
     private void spawnDroppedObject()
     {
         Vector3 position = this.transform.position;
         position.y = 0.0f;
-        UnityEngine.Object.Instantiate<GameObject>(this.weaponType.objectToSpawnWhenHitsGround, position, Quaternion.Euler(0.0f, 0.0f, 0.0f));
+        Instantiate(this.weaponType.objectToSpawnWhenHitsGround, position, Quaternion.identity);
+
     }
 
     private void hitPlayerID(int playerID)

@@ -16,11 +16,12 @@ public class script_bullet_airstrike : MonoBehaviour
             Vector3 position = this.transform.position;
             position.x += Random.Range(-this.positionRange, this.positionRange);
             position.z += Random.Range(-this.positionRange, this.positionRange);
-            Object.Instantiate<GameObject>(this.rocketObject, position, this.transform.rotation)
+            Instantiate(this.rocketObject, position, this.transform.rotation)
                 .GetComponent<script_bullet_rocket>().waitToGoTime = Random.Range(0.0f, this.rocketWaitTimeRange);
         }
         this.Invoke("destroySelf", this.timeAlive);
     }
 
-    private void destroySelf() => Object.Destroy(this.gameObject);
+    private void destroySelf() => Destroy(this.gameObject);
+
 }

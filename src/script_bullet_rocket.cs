@@ -19,18 +19,18 @@ public class script_bullet_rocket : MonoBehaviour
 
     private void Update()
     {
-        if ((double) this.waitToGoTime <= 0.0)
+        if (this.waitToGoTime <= 0f)
         {
-            if ((double) this.transform.position.y > 0.0)
+            if (this.transform.position.y > 0f)
             {
-                Vector3 vector3 = new Vector3(0.0f, -this.rocketSpeed * Time.deltaTime, 0.0f);
-                this.transform.position = this.transform.position + vector3;
+                this.transform.position += new Vector3(0.0f, -this.rocketSpeed * Time.deltaTime, 0.0f);
             }
             else
             {
-                UnityEngine.Object.Instantiate<GameObject>(this.explosionObject, this.transform.position, this.transform.rotation)
+                Instantiate(this.explosionObject, this.transform.position, this.transform.rotation)
                     .GetComponent<script_explosion>().damage = this.damage;
-                UnityEngine.Object.Destroy((UnityEngine.Object) this.self);
+                Destroy(this.self);
+
             }
         }
         else

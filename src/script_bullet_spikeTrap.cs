@@ -39,7 +39,7 @@ public class script_bullet_spikeTrap : MonoBehaviour
 
     private void state_waitingToUse()
     {
-        if ((double)this.rechargeTime > 0.0)
+        if (this.rechargeTime > 0f)
         {
             this.rechargeTime -= Time.deltaTime;
             this.triggered = false;
@@ -60,13 +60,13 @@ public class script_bullet_spikeTrap : MonoBehaviour
 
     private void state_open()
     {
-        if ((double)this.timeOpen > 0.0)
+        if (this.timeOpen > 0f)
         {
             this.timeOpen -= Time.deltaTime;
         }
         else if (this.readyToDestroy)
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+            Destroy(this.gameObject);
         }
         else
         {
@@ -79,9 +79,10 @@ public class script_bullet_spikeTrap : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        if (other.CompareTag("Enemy") && this.state == "state_waitingToUse" && (double)this.rechargeTime <= 0.0)
+        if (other.CompareTag("Enemy") && this.state == "state_waitingToUse" && this.rechargeTime <= 0f)
             this.triggered = true;
-        if (!other.CompareTag("Enemy") || !(this.state == "state_open"))
+        if (!other.CompareTag("Enemy") || this.state != "state_open")
+
             return;
         int instanceId = other.GetInstanceID();
         int index = 0;

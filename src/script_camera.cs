@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using UnityEngine;
 
 #nullable disable
@@ -51,7 +49,7 @@ public class script_camera : MonoBehaviour
 
     private void FollowPlayers()
     {
-        if ((double)this.currentRotation > 0.0)
+        if (this.currentRotation > 0f)
             this.currentRotation -= this.rotationSpeed * Time.deltaTime;
         else
             this.currentRotation = 0.0f;
@@ -59,88 +57,85 @@ public class script_camera : MonoBehaviour
         float max = this.global.camera_cameraShake;
         if (this.global.world_gamePaused)
             max = 0.0f;
-        if ((double)max > (double)this.global.camera_maxShake)
+        if (max > this.global.camera_maxShake)
             max = this.global.camera_maxShake;
         float magnitude = 0.3f;
-        float num1 = UnityEngine.Random.Range(-max, max);
-        float num2 = UnityEngine.Random.Range(-max, max);
-        float num3 = UnityEngine.Random.Range(-max, max);
-        Vector3 shake = new Vector3(num1 * magnitude, 0.0f, num3 * magnitude);
+        float shakeX = Random.Range(-max, max);
+        float shakeY = Random.Range(-max, max);
+        float shakeZ = Random.Range(-max, max);
+        Vector3 shake = new Vector3(shakeX * magnitude, 0.0f, shakeZ * magnitude);
         if (!this.global.camera_enableScreenShake)
             shake = Vector3.zero;
-        float num4 = this.global.camera_cameraShake * this.global.camera_cameraShakeDecay * Time.deltaTime;
-        this.global.camera_cameraShake -= num4;
-        if ((double)this.global.camera_cameraShake < 0.014999999664723873)
+        this.global.camera_cameraShake -= this.global.camera_cameraShake * this.global.camera_cameraShakeDecay * Time.deltaTime;
+        if (this.global.camera_cameraShake < 0.015f)
             this.global.camera_cameraShake = 0.0f;
-        int num5 = 0;
-        int index = -1;
-        for (int index1 = 0; index1 < this.global.playerCount; ++index1)
+        int aliveCount = 0;
+        int firstAlive = -1;
+        for (int playerIndex = 0; playerIndex < this.global.playerCount; ++playerIndex)
         {
-            if (this.global.playerInfo[index1].alive)
+            if (this.global.playerInfo[playerIndex].alive)
             {
-                ++num5;
-                if (index == -1)
-                    index = index1;
+                ++aliveCount;
+                if (firstAlive == -1)
+                    firstAlive = playerIndex;
             }
         }
-        if (num5 > 0)
+        if (aliveCount > 0)
         {
-            Vector3 vector3_1 = Vector3.zero;
-            for (int index2 = 0; index2 < this.global.playerCount; ++index2)
+            Vector3 positionSum = Vector3.zero;
+            for (int playerIndex = 0; playerIndex < this.global.playerCount; ++playerIndex)
             {
-                if (this.global.playerInfo[index2].alive)
-                    vector3_1 += this.global.players[index2].transform.position;
+                if (this.global.playerInfo[playerIndex].alive)
+                    positionSum += this.global.players[playerIndex].transform.position;
             }
-            Vector3 vector3_2 = vector3_1 / (float)num5;
-            vector3_2.y = this.global.players[index].transform.position.y;
+            Vector3 center = positionSum / aliveCount;
+            center.y = this.global.players[firstAlive].transform.position.y;
 
-            if (num5 > 1)
+            if (aliveCount > 1)
             {
-                float num6 = this.global.players[index].transform.position.x;
-                float num7 = this.global.players[index].transform.position.x;
-                float num8 = this.global.players[index].transform.position.z;
-                float num9 = this.global.players[index].transform.position.z;
-                for (int index3 = index + 1; index3 < this.global.playerCount; ++index3)
+                float minX = this.global.players[firstAlive].transform.position.x;
+                float maxX = this.global.players[firstAlive].transform.position.x;
+                float minZ = this.global.players[firstAlive].transform.position.z;
+                float maxZ = this.global.players[firstAlive].transform.position.z;
+                for (int playerIndex = firstAlive + 1; playerIndex < this.global.playerCount; ++playerIndex)
                 {
-                    if (this.global.playerInfo[index3].alive)
+                    if (this.global.playerInfo[playerIndex].alive)
                     {
-                        float x = this.global.players[index3].transform.position.x;
-                        float z = this.global.players[index3].transform.position.z;
-                        if ((double)x < (double)num6)
-                            num6 = x;
-                        if ((double)x > (double)num7)
-                            num7 = x;
-                        if ((double)z < (double)num8)
-                            num8 = z;
-                        if ((double)z > (double)num9)
-                            num9 = z;
+                        float x = this.global.players[playerIndex].transform.position.x;
+                        float z = this.global.players[playerIndex].transform.position.z;
+                        if (x < minX)
+                            minX = x;
+                        if (x > maxX)
+                            maxX = x;
+                        if (z < minZ)
+                            minZ = z;
+                        if (z > maxZ)
+                            maxZ = z;
                     }
                 }
-                double num10 = (double)num7 - (double)num6;
+                float spreadX = maxX - minX;
 
-                float num11 = num9 - num8;
-                float num12 = Mathf.Max((float)num10, num11);
-                double num13 = (double)num12;
-                float num14 = 0.75f;
-                if ((double)num12 == (double)num11)
-                    num14 = 0.75f;
-                double num15 = num13 / (double)num14;
-                double num16 = 1.25;
-                this.distanceFromPlayer = (double)(float) num15 > (double)this.setDistanceFromPlayer
-                    ? (float) (num15 * num16)
+                float spreadZ = maxZ - minZ;
+                float spread = Mathf.Max(spreadX, spreadZ);
+                float spreadScale = 0.75f;
+                if (spread == spreadZ)
+                    spreadScale = 0.75f;
+                float neededDistance = spread / spreadScale;
+                this.distanceFromPlayer = neededDistance > this.setDistanceFromPlayer
+                    ? neededDistance * 1.25f
                     : this.setDistanceFromPlayer;
             }
             else
                 this.distanceFromPlayer = this.setDistanceFromPlayer;
 
-            Vector3 vector3_3 = new Vector3
+            Vector3 target = new Vector3
             {
-                x = vector3_2.x,
-                z = vector3_2.z - this.distanceFromPlayer,
-                y = vector3_2.y + this.distanceFromPlayer
+                x = center.x,
+                z = center.z - this.distanceFromPlayer,
+                y = center.y + this.distanceFromPlayer
             };
 
-            this.cameraParent.transform.position = Vector3.SmoothDamp(this.cameraParent.transform.position, vector3_3, ref this.velocity, this.smooth);
+            this.cameraParent.transform.position = Vector3.SmoothDamp(this.cameraParent.transform.position, target, ref this.velocity, this.smooth);
             this.transform.position = this.cameraParent.transform.position + shake;
         }
         this.cameraParent.transform.rotation = Quaternion.Lerp(this.cameraParent.transform.rotation, this.rotationGoal, this.rotationSpeed * Time.deltaTime);

@@ -52,14 +52,14 @@ public class script_cashMoney : MonoBehaviour
 
         if (!this.hasBeenThrown)
         {
-            if ((double) this.throwTime > 0.0)
+            if (this.throwTime > 0f)
                 this.throwTime -= Time.deltaTime;
             else
                 this.hasBeenThrown = true;
-            float num = this.throwTime * this.throwSpeed;
+            float speed = this.throwTime * this.throwSpeed;
             Vector3 position = this.transform.position;
-            position.x += this.throwDirection.x * num * Time.deltaTime;
-            position.z += this.throwDirection.z * num * Time.deltaTime;
+            position.x += this.throwDirection.x * speed * Time.deltaTime;
+            position.z += this.throwDirection.z * speed * Time.deltaTime;
             this.transform.position = position;
         }
 
@@ -70,22 +70,22 @@ public class script_cashMoney : MonoBehaviour
                 return;
 
             Vector3 position = this.target.gameObject.transform.position;
-            float num1 = Vector3.Distance(this.transform.position, position);
-            float num2 = 2f - num1;
+            float distance = Vector3.Distance(this.transform.position, position);
+            float speed = 2f - distance;
             float range = 2f;
 
             if (this.global.intermission && !this.playerTraded)
             {
                 range = 999f;
-                num2 = num1 * 1.5f;
+                speed = distance * 1.5f;
 
-                if ((double) num2 < 2.0)
-                    num2 = 2f;
+                if (speed < 2f)
+                    speed = 2f;
             }
 
-            if ((double) num1 <= (double) range)
-                this.transform.position = Vector3.MoveTowards(this.transform.position, position, num2 * Time.deltaTime);
-            if ((double) num1 > 0.10000000149011612)
+            if (distance <= range)
+                this.transform.position = Vector3.MoveTowards(this.transform.position, position, speed * Time.deltaTime);
+            if (distance > 0.1f)
                 return;
 
             this.pickup();
@@ -102,23 +102,24 @@ public class script_cashMoney : MonoBehaviour
             this.global.giveMoneyToAll(this.value);
 
         this.pickedUp = true;
-        Object.Destroy((Object) this.gameObject);
+        Destroy(this.gameObject);
     }
 
     private script_playerController nearestPlayer()
     {
-        List<script_playerController> source = new List<script_playerController>();
+        List<script_playerController> livingPlayers = new List<script_playerController>();
 
         for (int index = 0; index < this.global.playerCount; ++index)
         {
             if (this.global.playerInfo[index].alive)
-                source.Add(this.global.players[index]);
+                livingPlayers.Add(this.global.players[index]);
         }
 
-        return source.OrderBy<script_playerController, float>
+        return livingPlayers.OrderBy
             (n => Vector3.Distance(
                 this.transform.position,
                 n.gameObject.transform.position)
-            ).FirstOrDefault<script_playerController>();
+            ).FirstOrDefault();
+
     }
 }
