@@ -19,10 +19,10 @@ public class Globals : MonoBehaviour
 
     public void UnlockMaps()
     {
-        foreach (MapType i in maps_unlocked)
+        foreach (MapType map in maps_unlocked)
         {
-            saveManager.UnlockMap(i.mapID);
-            NotificationController.AddNotice("Unlocked <color=green>" + i.mapName + "</color>", "New map!");
+            saveManager.UnlockMap(map.mapID);
+            NotificationController.AddNotice("Unlocked <color=green>" + map.mapName + "</color>", "New map!");
         }
     }
 
@@ -428,12 +428,12 @@ public class Globals : MonoBehaviour
         camera_cameraShake = amount;
     }
 
-    void debug_spawnObject(GameObject Object, int Count)
+    void debug_spawnObject(GameObject prefab, int count)
     {
-        for(int i = 0; i < Count; i ++)
+        for(int i = 0; i < count; i ++)
         {
             Vector3 position = players[0].transform.position;
-            Instantiate(Object, position, Quaternion.Euler(Vector3.zero));
+            Instantiate(prefab, position, Quaternion.identity);
         }
 
     }
@@ -546,8 +546,7 @@ public class Globals : MonoBehaviour
 
     public void hud_displayIntermissionCounter(int time)
     {
-        string s_intermissionTime = "Intermission: " + time;
-        intermissionCounter.text = s_intermissionTime;
+        intermissionCounter.text = "Intermission: " + time;
     }
 
     public void hud_removeIntermissionCounter()
@@ -567,7 +566,7 @@ public class Globals : MonoBehaviour
 
         for (int i = 0; i < 4; i ++)
         {
-            hud_gameRunning[i] = GameObject.Find("Player " + Convert.ToInt16(i + 1));
+            hud_gameRunning[i] = GameObject.Find("Player " + (i + 1));
             hud_gameRunning[i].SetActive(true);
         }
 
@@ -1058,9 +1057,9 @@ public class Globals : MonoBehaviour
 
         HeroType[] heroTypes_all = Resources.LoadAll<HeroType>("Heroes");
 
-        foreach (HeroType i in heroTypes_all)
+        foreach (HeroType hero in heroTypes_all)
         {
-            int heroID = i.heroID;
+            int heroID = hero.heroID;
 
             int heroRank = saveFile.heroRank[heroID];
             bool hasRankedUp = false;
@@ -1070,7 +1069,7 @@ public class Globals : MonoBehaviour
                 if (saveFile.heroExperience[heroID] >= State.LevelUpRequirements[x])
                 {
                     //Rank up
-                    saveManager.RankUpHero(i);
+                    saveManager.RankUpHero(hero);
                     //Notification to UI on how many ranked ups they had
                     hasRankedUp = true;
                 }
@@ -1078,7 +1077,7 @@ public class Globals : MonoBehaviour
 
             if (hasRankedUp)
             {
-                NotificationController.AddNotice("<color=green>" + i.name + "</color> ranked up!", "New costume unlocked!");
+                NotificationController.AddNotice("<color=green>" + hero.name + "</color> ranked up!", "New costume unlocked!");
             }
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.VFX;
@@ -142,8 +141,8 @@ public class script_enemy : MonoBehaviour
         chaseInvokeTimeMax = enemyType.aiUpdateSpeed;
         agent.stoppingDistance = enemyType.distanceBeforeAttack;
 
-        int[] pos = { -1, 0, 1 };
-        knockbackedDirection = new Vector3(pos[UnityEngine.Random.Range(0, 3)], 0, pos[(UnityEngine.Random.Range(0, 3))]);
+        int[] axisSteps = { -1, 0, 1 };
+        knockbackedDirection = new Vector3(axisSteps[UnityEngine.Random.Range(0, 3)], 0, axisSteps[UnityEngine.Random.Range(0, 3)]);
         blasterDirection = UnityEngine.Random.Range(0, 360);
         attackSpeed = enemyType.attackSpeed / 3;
         blasterExplodeTime = enemyType.blaster_timeBeforeExplode;
@@ -157,9 +156,9 @@ public class script_enemy : MonoBehaviour
         if (cashMoneyChance <= enemyType.cashChance) { spawnsCash = true; }
 
         //Move the sprite to starter position
-        Vector3 pos2 = this.gameObject.transform.position;
-        pos2.y += spriteYOffset - riseFromGround_maxYOffset;
-        spriteRenderer.transform.position = pos2;
+        Vector3 spritePosition = this.gameObject.transform.position;
+        spritePosition.y += spriteYOffset - riseFromGround_maxYOffset;
+        spriteRenderer.transform.position = spritePosition;
 
         if (behavior == 3) //Charger
         {
@@ -193,7 +192,7 @@ public class script_enemy : MonoBehaviour
         ///BOSS BEHAVIOR///
         global.hud_displayBossHealthbar(enemyType.name);
         //Scaling health is AFTER positional offset
-        health += (enemyType.health * (Convert.ToSingle(global.playerCount - 1) * 0.50f)); //+50% more per additional player
+        health += (enemyType.health * ((global.playerCount - 1) * 0.50f)); //+50% more per additional player
 
         //Scan for boss material
         boss_maxHealth = health;
@@ -240,9 +239,9 @@ public class script_enemy : MonoBehaviour
         if (!spriteOverride) { spriteUpdate(); }
         updateElemental();
 
-        Vector3 pos2 = this.gameObject.transform.position;
-        pos2.y += spriteYOffset - riseFromGround_maxYOffset;
-        spriteRenderer.transform.position = pos2;
+        Vector3 spritePosition = this.gameObject.transform.position;
+        spritePosition.y += spriteYOffset - riseFromGround_maxYOffset;
+        spriteRenderer.transform.position = spritePosition;
     }
 
     void behaviorMelee()
@@ -333,7 +332,8 @@ public class script_enemy : MonoBehaviour
 
         //HUD & SOUND
         global.hud_updateBossHealthbarColor(new Color32(255, 255, 255, 255));
-        float pitch = (float)boss_currentPhase + ((float)boss_currentPhase * 0.25f);
+        float pitch = boss_currentPhase + (boss_currentPhase * 0.25f);
+
         State.AudioController.PlaySfxManualPitch(State.AudioController.clip_boss_new_phase, pitch);
 
         //KNOCKBACK
@@ -512,7 +512,6 @@ public class script_enemy : MonoBehaviour
 
     void BossSideItem()
     {
-        GameObject[] items = enemyType.bossPhases[boss_currentPhase].sideItems;
         for (int i = 0; i < enemyType.bossPhases[boss_currentPhase].sideItems.Length; i++)
         {
             boss_sideItemDelays[i] -= Time.deltaTime;
@@ -738,7 +737,7 @@ public class script_enemy : MonoBehaviour
             {
                 for (int i = 0; i < enemyType.cashNumberToSpawn; i++)
                 {
-                    GameObject cash = Instantiate(cashObject, this.transform.position, this.transform.rotation);
+                    Instantiate(cashObject, this.transform.position, this.transform.rotation);
                 }
             }
 
@@ -837,8 +836,8 @@ public class script_enemy : MonoBehaviour
             blasterExplodeTime -= Time.deltaTime;
 
             //Flasher
-            float val = Mathf.Floor(blasterExplodeTime * 10f);
-            if (val % 2 == 0) { whiteFlashTime = 1f; }
+            float tenthsLeft = Mathf.Floor(blasterExplodeTime * 10f);
+            if (tenthsLeft % 2 == 0) { whiteFlashTime = 1f; }
             else { whiteFlashTime = 0f; }
         }
         else
@@ -996,7 +995,7 @@ public class script_enemy : MonoBehaviour
             }
         }
 
-        bool inRange = (distanceToTarget <= enemyType.gunner_range) ? true : false;
+        bool inRange = distanceToTarget <= enemyType.gunner_range;
 
         if (sawPlayer && inRange)
         {
@@ -1018,7 +1017,7 @@ public class script_enemy : MonoBehaviour
             }
         }
 
-        bool inRange = (distanceToTarget <= enemyType.gunner_range) ? true : false;
+        bool inRange = distanceToTarget <= enemyType.gunner_range;
 
         if (!sawPlayer || !inRange)
         {
@@ -1065,7 +1064,7 @@ public class script_enemy : MonoBehaviour
     {
         GameObject player = null;
         float distance = 0f;
-        int count = 0;
+        int firstAliveIndex = 0;
 
         for (int i = 0; i < global.playerCount; i++)
         {
@@ -1073,12 +1072,12 @@ public class script_enemy : MonoBehaviour
             {
                 player = global.players[i].gameObject;
                 distance = Vector3.Distance(this.transform.position, global.players[i].transform.position);
-                count = i;
+                firstAliveIndex = i;
                 break;
             }
         }
 
-        for (int i = count + 1; i < global.playerCount; i++)
+        for (int i = firstAliveIndex + 1; i < global.playerCount; i++)
         {
             if (global.playerInfo[i].alive)
             {
@@ -1109,9 +1108,9 @@ public class script_enemy : MonoBehaviour
             finalKnockback = knockback;
         }
 
-        Vector3 knockbackPosition = (global.players[playerID].transform.position - this.transform.position).normalized;
+        Vector3 pushDirection = (global.players[playerID].transform.position - this.transform.position).normalized;
         global.playerInfo[playerID].knockback += finalKnockback;
-        global.playerInfo[playerID].knockback_direction = knockbackPosition;
+        global.playerInfo[playerID].knockback_direction = pushDirection;
     }
 
     public void dropBloodSplatter()
@@ -1135,7 +1134,7 @@ public class script_enemy : MonoBehaviour
 
     float getAngleToTarget()
     {
-        this.transform.rotation = Quaternion.Euler(Vector3.zero);
+        this.transform.rotation = Quaternion.identity;
 
         Transform me = this.transform;
         float angle = Vector3.Angle(target.transform.position - me.position, me.forward);

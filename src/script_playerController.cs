@@ -168,11 +168,11 @@ public class script_playerController : MonoBehaviour {
         // Map Select
         if (Vector3.Distance(transform.position, hub_mapSelect.transform.position) <= 3.5f) global.hub_closeEnoughToMapSelect[playerID] = true;
         else global.hub_closeEnoughToMapSelect[playerID] = false;
-        int closeEnough = 0;
+        int closeEnoughCount = 0;
         for (int i = 0; i < 4; i++) {
-            if (global.hub_closeEnoughToMapSelect[i]) closeEnough++;
+            if (global.hub_closeEnoughToMapSelect[i]) closeEnoughCount++;
         }
-        if (closeEnough == 4 && input.a_pressed[controllerID]) {
+        if (closeEnoughCount == 4 && input.a_pressed[controllerID]) {
             if (!global.hub_mapSelect_open) {
                 mapSelectController.Open();
                 return;
@@ -237,7 +237,7 @@ public class script_playerController : MonoBehaviour {
         int clip = global.playerInfo[playerID].clip[weapon_slot];
         int category = weaponInfo.category;
         int ammo = global.playerInfo[playerID].ammo[category];
-        bool infiniteAmmo = global.playerInfo[playerID].weapon.category == 0 ? true : false;
+        bool infiniteAmmo = global.playerInfo[playerID].weapon.category == 0;
 
         // Pause Menu
         if (input.start[controllerID]) global.pauseGameSwitch();
@@ -268,7 +268,7 @@ public class script_playerController : MonoBehaviour {
             category = weaponInfo.category;
             clip = global.playerInfo[playerID].clip[weapon_slot];
             ammo = global.playerInfo[playerID].ammo[category];
-            infiniteAmmo = global.playerInfo[playerID].weapon.category == 0 ? true : false;
+            infiniteAmmo = global.playerInfo[playerID].weapon.category == 0;
             State.AudioController.PlaySfx(State.AudioController.clip_switch_weapons, false);
             updatePlayerWeapon();
         }
@@ -296,12 +296,11 @@ public class script_playerController : MonoBehaviour {
         }
 
         if (store_closeEnough && input.right_bumper_pressed[controllerID] && !infiniteAmmo) {
-            int index = category;
             int costCof = 1;
             if (!global.intermission) costCof = 2;
             int cost = global.store_ammoPurchase_cost * costCof;
             if (global.playerInfo[playerID].cash < cost) return;
-            global.playerInfo[playerID].ammo[category] += global.store_ammoPurchase_quantities[index]; 
+            global.playerInfo[playerID].ammo[category] += global.store_ammoPurchase_quantities[category]; 
             global.playerInfo[playerID].cash -= cost;
             State.AudioController.PlaySfx(State.AudioController.clip_purchase_ammo, false);
         }
@@ -499,7 +498,7 @@ public class script_playerController : MonoBehaviour {
             global.playerInfo[playerID].clip[equipped_weapon_slot] = weapon.clipSize;
         }
         playerWeaponRenderer.material = weapon.matFrames[0];
-        playerWeaponRenderer.enabled = (weapon != global.lib_weapons[0]) ? true : false;
+        playerWeaponRenderer.enabled = weapon != global.lib_weapons[0];
 
         global.playerInfo[playerID].time_between_shots = 0f;
     }
@@ -540,7 +539,7 @@ public class script_playerController : MonoBehaviour {
         playerWeaponRenderer.material = weapon.matFrames[animation_shooting_frame];
     }
 
-    public void receiveWeapon(global::WeaponType weapon) {
+    public void receiveWeapon(WeaponType weapon) {
         int weapon_slot = global.playerInfo[playerID].weapon_slot_selected;
         global.playerInfo[playerID].weapons[weapon_slot] = weapon;
         global.playerInfo[playerID].clip[weapon_slot] = weapon.clipSize;
@@ -570,8 +569,8 @@ public class script_playerController : MonoBehaviour {
         reloading = true;
         reload_bulletCount = amountToPutInClip;
         WeaponType gun = global.playerInfo[playerID].weapon;
-        int gun_id = global.playerInfo[playerID].weapon_slot_selected;
-        float reloadUpgrade = global.playerInfo[playerID].upgrades_reload_speed[gun_id];
+        int weapon_slot = global.playerInfo[playerID].weapon_slot_selected;
+        float reloadUpgrade = global.playerInfo[playerID].upgrades_reload_speed[weapon_slot];
         float reload_deduction = gun.reloadTime * (reloadUpgrade * global.weaponUpgradePercent_reloadSpeed);
         global.playerInfo[playerID].reload_time = gun.reloadTime - reload_deduction;
         
@@ -612,7 +611,7 @@ public class script_playerController : MonoBehaviour {
         int category = global.playerInfo[playerID].weapon.category;
         bool outOfAmmo = global.playerInfo[playerID].ammo[category] <= 0;
 
-        bool infiniteAmmo = gun.category == 0 ? true : false;
+        bool infiniteAmmo = gun.category == 0;
 
         // Play sfx for being out of ammo
         if (input.right_trigger_pressed[controllerID] && !infiniteAmmo && (outOfAmmoClip && outOfAmmo)) State.AudioController.PlaySfx(State.AudioController.clip_out_of_ammo, false);
@@ -625,8 +624,7 @@ public class script_playerController : MonoBehaviour {
             if (infiniteAmmo || !outOfAmmo) {
                 int clipSpaceAvailable = gun.clipSize;
                 int ammoForReload = global.playerInfo[playerID].ammo[category];
-                int gunClipSize = gun.clipSize;
-                if (!infiniteAmmo && ammoForReload < gunClipSize) clipSpaceAvailable = ammoForReload;
+                if (!infiniteAmmo && ammoForReload < gun.clipSize) clipSpaceAvailable = ammoForReload;
                 ReloadTriggered(clipSpaceAvailable);
             }
         }
@@ -634,14 +632,14 @@ public class script_playerController : MonoBehaviour {
     }
     private void Shoot() {
         WeaponType gun = global.playerInfo[playerID].weapon;
-        int gun_id = global.playerInfo[playerID].weapon_slot_selected;
+        int weapon_slot = global.playerInfo[playerID].weapon_slot_selected;
         animation_shooting = true;
         if (!gun.animationStopsWhenReleased) {
             animation_shooting_frame = 0;
             animation_shooting_time = animation_shooting_speedMax;
         }
 
-        global.playerInfo[playerID].clip[gun_id] -= gun.ammoCostPerShot;
+        global.playerInfo[playerID].clip[weapon_slot] -= gun.ammoCostPerShot;
 
         GameObject bullet = gun.bulletType.bulletObject;
 
@@ -651,16 +649,16 @@ public class script_playerController : MonoBehaviour {
         float timeMul = Random.Range(timeMulMin, timeMulMax);
         float timeAlive = gun.bulletTimeAlive * timeMul;
 
-        float bulletSpeedUpgrade = global.playerInfo[playerID].upgrades_bullet_speed[gun_id];
-        float damageUpgrade = global.playerInfo[playerID].upgrades_damage[gun_id];
-        int ricochetUpgrade = global.playerInfo[playerID].upgrades_ricochet[gun_id];
+        float bulletSpeedUpgrade = global.playerInfo[playerID].upgrades_bullet_speed[weapon_slot];
+        float damageUpgrade = global.playerInfo[playerID].upgrades_damage[weapon_slot];
+        int ricochetUpgrade = global.playerInfo[playerID].upgrades_ricochet[weapon_slot];
         float damage = gun.damage;
         float accuracyOffset = Random.Range(-gun.accuracyOffset, gun.accuracyOffset);
 
         for (int i = gun.bulletsPerShot ; i > 0 ; i--) {
             accuracyOffset = Random.Range(-gun.accuracyOffset, gun.accuracyOffset);
-            Quaternion quaternion = bulletSpawnPoint.transform.rotation * Quaternion.Euler(new Vector3(0, accuracyOffset, 0));
-            GameObject tmp_bullet = Instantiate(bullet, bulletSpawnPoint.transform.position, quaternion);
+            Quaternion bulletRotation = bulletSpawnPoint.transform.rotation * Quaternion.Euler(new Vector3(0, accuracyOffset, 0));
+            GameObject spawnedBullet = Instantiate(bullet, bulletSpawnPoint.transform.position, bulletRotation);
             damage = gun.damage;
             damage *= 1f + damageUpgrade * global.weaponUpgradePercent_damage;
             float bulletSpeed = gun.bulletSpeed * (global.weaponUpgradePercent_bulletSpeed * bulletSpeedUpgrade);
@@ -670,7 +668,7 @@ public class script_playerController : MonoBehaviour {
                 damage /= amountOfShotsPerSecond; 
             }
 
-            script_bullet bulletController = tmp_bullet.GetComponent<script_bullet>();
+            script_bullet bulletController = spawnedBullet.GetComponent<script_bullet>();
             bulletController.damage = damage;
             bulletController.timeAlive = timeAlive;
             bulletController.bulletSpeed = gun.bulletSpeed + bulletSpeed;
@@ -685,7 +683,7 @@ public class script_playerController : MonoBehaviour {
             bulletController.explosive_damage = gun.explosiveDamage * (1f + damageUpgrade * global.weaponUpgradePercent_damage);
         }
 
-        float fireRateUpgrade = global.playerInfo[playerID].upgrades_time_between_shots[gun_id];
+        float fireRateUpgrade = global.playerInfo[playerID].upgrades_time_between_shots[weapon_slot];
         float amountToSubtract = gun.timeBetweenShots * (global.weaponUpgradePercent_timeBetweenShots * fireRateUpgrade);
         global.playerInfo[playerID].time_between_shots = gun.timeBetweenShots - amountToSubtract;
         addKnockback(gun.knockbackAmount);

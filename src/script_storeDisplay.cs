@@ -961,8 +961,7 @@ public class script_storeDisplay : MonoBehaviour
         if (upgrade_weapon.isFire)
         {
             float damage_temp = upgrade_weapon.damage_onFire * (1 + player.upgrades_damage[selected_slot] * State.Global.weaponUpgradePercent_damage);
-            string temp = $"({damage_temp} d/s for {upgrade_weapon.time_onFire} sec)";
-            element = $" <color=orange>Fire {temp}</color>";
+            element = $" <color=orange>Fire ({damage_temp} d/s for {upgrade_weapon.time_onFire} sec)</color>";
         }
         else if (upgrade_weapon.isAcid) element = $" <color=green>Acid (+{upgrade_weapon.percentWeakened_onAcid * 100}% weakness {upgrade_weapon.time_onAcid} sec)</color>";
         else if (upgrade_weapon.isIce) element = $" <color=lightblue>Ice ({100 - upgrade_weapon.percentSlowed_onIce * 100}% speed {upgrade_weapon.time_onIce} sec)</color>";
@@ -1025,8 +1024,7 @@ public class script_storeDisplay : MonoBehaviour
         }
 
         // update stats text
-        string text = $"{damage_basic}\n{reload_basic}\n{shootSpeed_basic}\n{bulletSpeed_basic}\n{bulletRange_basic}\n{element}";
-        text_upgrade_stats.text = text;
+        text_upgrade_stats.text = $"{damage_basic}\n{reload_basic}\n{shootSpeed_basic}\n{bulletSpeed_basic}\n{bulletRange_basic}\n{element}";
     }
     void PurchaseWeaponUpgrade()
     {
@@ -1141,7 +1139,7 @@ public class script_storeDisplay : MonoBehaviour
         for (int i = 1; i < 4; i++)
         {
             text_purchase_ammo_count[i].text = player.ammo[i].ToString() + " / " + State.Global.store_ammoPurchase_maxAmmo[i].ToString("N0");
-            slider_purchase_ammo[i].value = (float)player.ammo[i] / (float)State.Global.store_ammoPurchase_maxAmmo[i];
+            slider_purchase_ammo[i].value = (float)player.ammo[i] / State.Global.store_ammoPurchase_maxAmmo[i];
         }
     }
 
@@ -1157,8 +1155,8 @@ public class script_storeDisplay : MonoBehaviour
         img_background.color = color_set.background;
         img_purchase_ammo_balance_background.color = color_set.background;
 
-        int melee_category = State.Global.playerInfo[playerID].weapons[0].category;
-        int gun_category = State.Global.playerInfo[playerID].weapons[1].category;
+        int slot_one_category = State.Global.playerInfo[playerID].weapons[0].category;
+        int slot_two_category = State.Global.playerInfo[playerID].weapons[1].category;
 
         for (int i = 0; i < 4; i++)
         {
@@ -1175,7 +1173,7 @@ public class script_storeDisplay : MonoBehaviour
             img_purchase_ammo_clip[i].color = selected ? color_set.text : color_set.text_disabled;
 
             text_purchase_ammo_equipped[i].color = color_set.text;
-            text_purchase_ammo_equipped[i].enabled = ((melee_category == i) || (gun_category == i)) && i == ammo_selected;
+            text_purchase_ammo_equipped[i].enabled = ((slot_one_category == i) || (slot_two_category == i)) && i == ammo_selected;
         }
 
         if (set != color_set) Invoke("UpdateAmmoColorSet", Time.deltaTime);
