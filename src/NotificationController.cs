@@ -18,10 +18,10 @@ public static class NotificationController
     public static Notice GetLastNotice()
     {
 
-        Notice lastIndex = noticeQueue[noticeQueue.Count - 1];
+        Notice lastNotice = noticeQueue[noticeQueue.Count - 1];
         noticeQueue.RemoveAt(noticeQueue.Count - 1);
 
-        return lastIndex;
+        return lastNotice;
     }
 
 }

@@ -19,11 +19,7 @@ public class SaveManager : MonoBehaviour
 
     public GameSave CurrentSave()
     {
-        GameSave save = new GameSave();
-
-        save = JsonUtility.FromJson<GameSave>(File.ReadAllText(Application.persistentDataPath + FileLocations.GameSave));
-
-        return save;
+        return JsonUtility.FromJson<GameSave>(File.ReadAllText(Application.persistentDataPath + FileLocations.GameSave));
     }
 
     public void UnlockMap(int mapID)

@@ -29,7 +29,7 @@ public class script_apiHandler : MonoBehaviour
 
     IEnumerator PostGeneric(string url, string payload, string successMessage, string errorMessage)
     {
-        var encoding = new System.Text.UTF8Encoding();
+        var encoding = new UTF8Encoding();
         byte[] body = encoding.GetBytes(payload);
         using var www = UnityWebRequest.Post(url, "POST");
         www.uploadHandler = new UploadHandlerRaw(body);
@@ -49,7 +49,7 @@ public class script_apiHandler : MonoBehaviour
 
     IEnumerator PostGameSession(string url, string payload)
     {
-        var encoding = new System.Text.UTF8Encoding();
+        var encoding = new UTF8Encoding();
         byte[] body = encoding.GetBytes(payload);
         using var www = UnityWebRequest.Post(url, "POST");
         www.uploadHandler = new UploadHandlerRaw(body);

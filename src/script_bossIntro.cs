@@ -19,7 +19,7 @@ public class script_bossIntro : MonoBehaviour
     public void Awake()
     {
         transform.position = Vector3.zero;
-        transform.rotation = Quaternion.Euler(Vector3.zero);
+        transform.rotation = Quaternion.identity;
 
         State.AudioController.PlayCutscene(cutsceneSound);
 

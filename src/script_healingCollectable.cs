@@ -7,10 +7,10 @@ public class script_healingCollectable : MonoBehaviour
     {
         if (other.gameObject.CompareTag("Player Rigidbody"))
         {
-            int player = other.gameObject.GetComponentInParent<script_playerController>().playerID;
+            int playerID = other.gameObject.GetComponentInParent<script_playerController>().playerID;
             Globals globals = GameObject.Find("Globals").GetComponent<Globals>();
-            globals.playerInfo[player].health += amountHealed;
-            globals.playerInfo[player].health = Mathf.Clamp(globals.playerInfo[player].health, 0, State.StartingHealth);
+            globals.playerInfo[playerID].health += amountHealed;
+            globals.playerInfo[playerID].health = Mathf.Clamp(globals.playerInfo[playerID].health, 0, State.StartingHealth);
             Destroy(gameObject);
         }
     }

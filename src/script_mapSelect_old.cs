@@ -44,9 +44,7 @@ public class script_mapSelect_old : MonoBehaviour
     {
         lib_maps = Resources.LoadAll<MapType>("Maps");
 
-        GameSave _gameSave = new GameSave();
-        string _jsonString = File.ReadAllText(Application.persistentDataPath + FileLocations.GameSave);
-        _gameSave = JsonUtility.FromJson<GameSave>(_jsonString);
+        GameSave _gameSave = JsonUtility.FromJson<GameSave>(File.ReadAllText(Application.persistentDataPath + FileLocations.GameSave));
         bool[] _mapsUnlocked = _gameSave.mapsUnlocked;
 
         List<MapType> _mapList = new List<MapType>(); 
@@ -88,7 +86,7 @@ public class script_mapSelect_old : MonoBehaviour
         _info.planetID = lib_maps[selectedMap].planetID;
         _info.planetRotation = lib_maps[selectedMap].planetRotation;
         string json = JsonUtility.ToJson(_info);
-        System.IO.File.WriteAllText(Application.persistentDataPath + "/launchSequence_planetInfo", json);
+        File.WriteAllText(Application.persistentDataPath + "/launchSequence_planetInfo", json);
 
         SceneManager.LoadScene(sceneName);
     }
@@ -101,10 +99,10 @@ public class script_mapSelect_old : MonoBehaviour
 
     void playerInput(int id)
     {
-        int _id = id + 1;
+        int padNumber = id + 1;
 
         //DPAD UP
-        if (Input.GetAxisRaw("Dpad Vertical " + _id) == 1)
+        if (Input.GetAxisRaw("Dpad Vertical " + padNumber) == 1)
         {
             control_dUp[id] = true;
             if (control_dpad_upT[id] != true)
@@ -123,7 +121,7 @@ public class script_mapSelect_old : MonoBehaviour
             control_dpad_upT[id] = false;
         }
         //DPAD DOWN
-        if (Input.GetAxisRaw("Dpad Vertical " + _id) == -1)
+        if (Input.GetAxisRaw("Dpad Vertical " + padNumber) == -1)
         {
             control_dDown[id] = true;
             if (control_dpad_downT[id] != true)
@@ -142,7 +140,7 @@ public class script_mapSelect_old : MonoBehaviour
             control_dpad_downT[id] = false;
         }
         //DPAD LEFT
-        if (Input.GetAxisRaw("Dpad Horizontal " + _id) == -1)
+        if (Input.GetAxisRaw("Dpad Horizontal " + padNumber) == -1)
         {
             control_dLeft[id] = true;
             if (control_dpad_leftT[id] != true)
@@ -161,7 +159,7 @@ public class script_mapSelect_old : MonoBehaviour
             control_dpad_leftT[id] = false;
         }
         //DPAD RIGHT
-        if (Input.GetAxisRaw("Dpad Horizontal " + _id) == 1)
+        if (Input.GetAxisRaw("Dpad Horizontal " + padNumber) == 1)
         {
             control_dRight[id] = true;
             if (control_dpad_rightT[id] != true)
@@ -192,13 +190,13 @@ public class script_mapSelect_old : MonoBehaviour
                 selectedMap--;
         }
 
-        if(Input.GetButtonDown("A " + _id))
+        if(Input.GetButtonDown("A " + padNumber))
         {
             fadeToBlack_whereTo = lib_maps[selectedMap].mapSceneName;
             FadeToBlack();
         }
 
-        if(Input.GetButtonDown("B " + _id))
+        if(Input.GetButtonDown("B " + padNumber))
         {
             fadeToBlack_whereTo = "map_hub";
             FadeToBlack();

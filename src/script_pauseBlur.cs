@@ -17,9 +17,9 @@ public class script_pauseBlur : MonoBehaviour
 
     private void Start()
     {
-        if (volumeProfile.TryGet(out DepthOfField ck))
+        if (volumeProfile.TryGet(out DepthOfField depthOfField))
         {
-            depthOfFieldValue = ck;
+            depthOfFieldValue = depthOfField;
         }
         
 

@@ -73,13 +73,13 @@ public class script_playerHud : MonoBehaviour
 
         //Weapon text
         if(global.playerInfo[playerID].weapon != global.lib_weapons[0]){
-            string name = global.playerInfo[playerID].weapon.name;
+            string weaponName = global.playerInfo[playerID].weapon.name;
             int category = global.playerInfo[playerID].weapon.category;
             int currentClip = global.playerInfo[playerID].clip[global.playerInfo[playerID].weapon_slot_selected];
             int currentAmmo = global.playerInfo[playerID].ammo[category];
             string fullAmmo = global.playerInfo[playerID].weapon.category == 0 ? "INF" : currentAmmo.ToString();
 
-            weaponText.text = name + " : " + currentClip.ToString() + " / " + fullAmmo;
+            weaponText.text = weaponName + " : " + currentClip.ToString() + " / " + fullAmmo;
         }else weaponText.text = "Slot Empty";
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class script_ramrodSpawner : MonoBehaviour
@@ -24,25 +23,23 @@ public class script_ramrodSpawner : MonoBehaviour
     }
     void Start()
     {
-        speed = UnityEngine.Random.Range(10f, 20f);
+        speed = Random.Range(10f, 20f);
 
-        timeAlive = UnityEngine.Random.Range(0.25f, 0.5f);
-        timeMax = UnityEngine.Random.Range(0.05f, 0.1f);
+        timeAlive = Random.Range(0.25f, 0.5f);
+        timeMax = Random.Range(0.05f, 0.1f);
 
-        if(timeAlive > 2f && UnityEngine.Random.Range(0, 100) > 50){
+        if(timeAlive > 2f && Random.Range(0, 100) > 50){
             switchesDirection = true;
         }
 
-        Vector3 closeTo = global.players[UnityEngine.Random.Range(0, global.playerCount)].gameObject.transform.position;
+        Vector3 closeTo = global.players[Random.Range(0, global.playerCount)].gameObject.transform.position;
 
-        closeTo.x += UnityEngine.Random.Range(-1f, 1f);
-        closeTo.z += UnityEngine.Random.Range(-1f, 1f);
+        closeTo.x += Random.Range(-1f, 1f);
+        closeTo.z += Random.Range(-1f, 1f);
 
-        Vector3 startPos = closeTo;
+        transform.position = closeTo;
 
-        transform.position = startPos;
-
-        targetPosition = new Vector3(UnityEngine.Random.Range(-19.5f, 9.5f), 0f, UnityEngine.Random.Range(-9.5f, 9.5f));
+        targetPosition = new Vector3(Random.Range(-19.5f, 9.5f), 0f, Random.Range(-9.5f, 9.5f));
     }
 
     void Update()
@@ -63,7 +60,7 @@ public class script_ramrodSpawner : MonoBehaviour
         if(!directionSwitch[0] && timeAliveSoFar > timeAlive / 2f){
             directionSwitch[0] = true;
             
-            targetPosition = new Vector3(UnityEngine.Random.Range(-19.5f, 9.5f), 0f, UnityEngine.Random.Range(-9.5f, 9.5f));
+            targetPosition = new Vector3(Random.Range(-19.5f, 9.5f), 0f, Random.Range(-9.5f, 9.5f));
         }
         
         //spawn ramrod

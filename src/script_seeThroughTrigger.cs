@@ -22,10 +22,10 @@ public class script_seeThroughTrigger : MonoBehaviour
         originalMaterial = new Material[objects_length];
         objectRenderers = new MeshRenderer[objects_length];
 
-        for (int obj = 0; obj < objectsToChange.Length; obj++)
+        for (int i = 0; i < objectsToChange.Length; i++)
         {
-            objectRenderers[obj] = objectsToChange[obj].GetComponent<MeshRenderer>();
-            originalMaterial[obj] = objectRenderers[obj].material;
+            objectRenderers[i] = objectsToChange[i].GetComponent<MeshRenderer>();
+            originalMaterial[i] = objectRenderers[i].material;
         }
 
 
@@ -54,20 +54,20 @@ public class script_seeThroughTrigger : MonoBehaviour
         }
         
         if(currentAlpha >= 1f){
-            for(int mat = 0; mat < objectsToChange.Length; mat++){
-                objectRenderers[mat].material = originalMaterial[mat];
+            for(int i = 0; i < objectsToChange.Length; i++){
+                objectRenderers[i].material = originalMaterial[i];
             }
         }else{
-            for(int mat = 0; mat < objectsToChange.Length; mat++){
-                objectRenderers[mat].material = transparentMat[mat];
+            for(int i = 0; i < objectsToChange.Length; i++){
+                objectRenderers[i].material = transparentMat[i];
             }
         }
         
         if(currentAlpha < 1f){
-            for(int mat = 0; mat < objectsToChange.Length; mat++){
-                Color color = transparentMat[mat].color;
+            for(int i = 0; i < objectsToChange.Length; i++){
+                Color color = transparentMat[i].color;
                 color.a = currentAlpha;
-                transparentMat[mat].color = color;
+                transparentMat[i].color = color;
             }
         }
 

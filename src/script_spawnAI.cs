@@ -170,16 +170,16 @@ public class script_spawnAI : MonoBehaviour
         #region Change Wave State
         // Counts slots that are used up; when that equals the slot count, spawning is done. With
         // empty arrays, 0 >= 0 holds, so spawnedAll is set on the first frame.
-        int chunksRemaining = 0;
+        int slotsUsedUp = 0;
         for (int i = 0; i < chunkCount.Length; i++)
         {
             if (chunkCount[i] <= 0)
             {
-                chunksRemaining++;
+                slotsUsedUp++;
             }
         }
 
-        if (chunksRemaining >= chunkCount.Length)
+        if (slotsUsedUp >= chunkCount.Length)
         {
             spawnedAll = true;
         }
@@ -246,9 +246,9 @@ public class script_spawnAI : MonoBehaviour
         // Spawns count enemies, each at its own random spawner, so several may share a point.
         for (int i = count; i > 0; i--)
         {
-            int randomNumber = Random.Range(0, spawnPoints.Length);
-            Vector3 spawnPosition = spawnPoints[randomNumber].transform.position;
-            Quaternion spawnRotation = Quaternion.Euler(0f, 0, 0f);
+            int spawnPointIndex = Random.Range(0, spawnPoints.Length);
+            Vector3 spawnPosition = spawnPoints[spawnPointIndex].transform.position;
+            Quaternion spawnRotation = Quaternion.identity;
 
             Instantiate(enemy, spawnPosition, spawnRotation);
             Debug.Log("Created " + enemy.name);

@@ -71,7 +71,7 @@ public class script_trainSpawner : MonoBehaviour
             selectedPosition = spawnPositionLeft;
         }
 
-        Quaternion selectedRotation = Quaternion.Euler(0f, 0f, 0f);
+        Quaternion selectedRotation = Quaternion.identity;
         if (!inversed)
         {
             // Left-side trains are turned 180 degrees about Y, while right-side ones keep no

@@ -40,18 +40,18 @@ public struct StoreColorSet {
     public Color background;
 
     public static bool operator ==( StoreColorSet one, StoreColorSet two) {
-        bool rt1 = one.text == two.text;
-        bool rt2 = one.text_secondary == two.text_secondary;
-        bool rt3 = one.text_disabled == two.text_disabled;
-        bool rt4 = one.background == two.background;
-        return (rt1 && rt2 && rt3 && rt4);
+        bool sameText = one.text == two.text;
+        bool sameSecondary = one.text_secondary == two.text_secondary;
+        bool sameDisabled = one.text_disabled == two.text_disabled;
+        bool sameBackground = one.background == two.background;
+        return (sameText && sameSecondary && sameDisabled && sameBackground);
     }
 
     public static bool operator !=(StoreColorSet one, StoreColorSet two) {
-        bool rt1 = one.text != two.text;
-        bool rt2 = one.text_secondary != two.text_secondary;
-        bool rt3 = one.text_disabled != two.text_disabled;
-        bool rt4 = one.background != two.background;
-        return (rt1 || rt2 || rt3 || rt4);
+        bool textDiffers = one.text != two.text;
+        bool secondaryDiffers = one.text_secondary != two.text_secondary;
+        bool disabledDiffers = one.text_disabled != two.text_disabled;
+        bool backgroundDiffers = one.background != two.background;
+        return (textDiffers || secondaryDiffers || disabledDiffers || backgroundDiffers);
     }
 }
