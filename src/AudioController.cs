@@ -184,10 +184,7 @@ public class AudioController : MonoBehaviour
         sfx_pitched_manual.Stop();
         cutscene.Stop();
         ui.Stop();
-        music.Stop();
-        store_music.Stop();
-        store_music_volume = 0;
-        CancelInvoke();
+        StopMusic();
         train.Stop();
     }
 
