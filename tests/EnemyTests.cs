@@ -6,22 +6,6 @@ using Object = UnityEngine.Object;
 
 public class EnemyTests : GameTest
 {
-    // Holds the right stick toward the nearest enemy and the trigger down.
-    static void ShootAtEnemies(float seconds)
-    {
-        Input.SetAxis("Right Trigger 1", 1);
-        for (float t = 0; t < seconds; t += 0.05f)
-        {
-            Vector3 me = Global.players[0].transform.position;
-            GameObject target = GameObject.FindGameObjectsWithTag("Enemy").OrderBy(e => Vector3.Distance(e.transform.position, me)).FirstOrDefault();
-            Vector3 aim = target == null ? Vector3.zero : (target.transform.position - me).normalized;
-            Input.SetAxis("RHorizontal 1", aim.x);
-            Input.SetAxis("RVertical 1", -aim.z);
-            Run(0.05f);
-        }
-        Input.SetAxis("Right Trigger 1", 0);
-    }
-
     [Fact]
     public void AWaveRisesFromTheGroundThenChasesAndEachKillPaysAndFlingsItsRemains()
     {
@@ -38,13 +22,13 @@ public class EnemyTests : GameTest
         Assert.All(enemies, e => Assert.Equal(0.75f, e.spriteRenderer.transform.position.y, 2));
         Assert.All(enemies, e => Assert.True(Distance(e.transform.position) < Distance(start[System.Array.IndexOf(enemies, e)]) - 1));
 
-        ShootAtEnemies(5);
+        ClearWave(5);
         Assert.All(enemies, e => Assert.True(e == null));
         Assert.Equal(30, Global.leveling_experiencePool);
         var remains = Object.FindObjectsOfType<script_deathObject>();
         Assert.Equal(3, remains.Length);
         Assert.All(remains.SelectMany(r => r.GetComponentsInChildren<Rigidbody>()), piece => Assert.True(piece.velocity.magnitude > 0));
-        Run(1);
+        Run(3); // the last kill's coins are thrown, then drawn in over the intermission
         Assert.True(Global.playerInfo[0].cash >= 150 + 3 * 2 * 5);
     }
 

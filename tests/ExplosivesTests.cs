@@ -17,8 +17,7 @@ public class ExplosivesTests : GameTest
 
     static void FireLeft()
     {
-        Input.SetAxis("RHorizontal 1", -1);
-        Run(0.3f);
+        Aim(-1, 0);
         Hold("Right Trigger 1", 1, 0.1f);
         Input.SetAxis("RHorizontal 1", 0);
     }

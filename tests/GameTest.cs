@@ -96,6 +96,25 @@ public abstract class GameTest : IDisposable
         Run(0.3f);
     }
 
+    // Pad 1 aims at the nearest enemy and fires until the intermission is back or the time is up.
+    protected static void ClearWave(float seconds)
+    {
+        Input.SetAxis("Right Trigger 1", 1);
+        for (int i = 0; i < seconds * 60 && !Global.intermission; i++)
+        {
+            Vector3 p = Global.players[0].transform.position;
+            GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").OrderBy(e => Vector3.Distance(e.transform.position, p)).FirstOrDefault();
+            if (enemy != null)
+            {
+                Vector3 aim = (enemy.transform.position - p).normalized;
+                Input.SetAxis("RHorizontal 1", aim.x);
+                Input.SetAxis("RVertical 1", -aim.z);
+            }
+            Engine.Step(Scenes.FrameTime);
+        }
+        Input.SetAxis("Right Trigger 1", 0);
+    }
+
     // Places a clone of one of the example's prefabs, as the game's Instantiate calls do.
     protected static GameObject Spawn(string prefab, Vector3 at) => UnityEngine.Object.Instantiate(Scenes.prefabs[prefab], at, Quaternion.identity);
 

@@ -7,25 +7,6 @@ public class WaveTests : GameTest
     static bool Playing(string clip) => State.AudioController.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip?.name == clip);
     static GameObject[] Enemies => GameObject.FindGameObjectsWithTag("Enemy");
 
-    // Pad 1 aims at the nearest enemy and fires until the intermission is back or the time is up.
-    static void ClearWave(float seconds)
-    {
-        Input.SetAxis("Right Trigger 1", 1);
-        for (int i = 0; i < seconds * 60 && !Global.intermission; i++)
-        {
-            Vector3 p = Global.players[0].transform.position;
-            GameObject enemy = Enemies.OrderBy(e => Vector3.Distance(e.transform.position, p)).FirstOrDefault();
-            if (enemy != null)
-            {
-                Vector3 aim = (enemy.transform.position - p).normalized;
-                Input.SetAxis("RHorizontal 1", aim.x);
-                Input.SetAxis("RVertical 1", -aim.z);
-            }
-            Engine.Step(Scenes.FrameTime);
-        }
-        Input.SetAxis("Right Trigger 1", 0);
-    }
-
     [Fact]
     public void IntermissionCountsDownReturnStartsTheWaveAndClearingItGivesTheFlawlessBannerAndTheNextIntermission()
     {
