@@ -49,6 +49,17 @@ public abstract class GameTest : IDisposable
         Hold("Vertical 1", -1, 0.85f);
     }
 
+    // Opens the store and buys the first weapon, the Peashooter, into the empty second slot.
+    protected static void BuyPeashooter()
+    {
+        WalkToStore();
+        Press("A 1");
+        Press("A 1", 1.2f);
+        Hold("Dpad Horizontal 1", 1, 0.1f);
+        Press("A 1");
+        Run(0.6f);
+    }
+
     // Changes the save on disk (it exists from the boot scene's first frame on).
     protected static void EditSave(Action<GameSave> edit)
     {

@@ -64,14 +64,9 @@ public class ReportingTests : GameTest, IDisposable
     [Fact]
     public void ALevelReportsItsStartItsPurchasesWithWaveAndCheatAndItsEndWhenLeft()
     {
-        WalkToStore();
+        BuyPeashooter();
         WaitFor(() => File.Exists(sessionFile));
         Assert.Equal("{\"id\":1}", File.ReadAllText(sessionFile));
-        Press("A 1");
-        Press("A 1", 1.2f); // the Peashooter into the empty slot
-        Hold("Dpad Horizontal 1", 1, 0.1f);
-        Press("A 1");
-        Run(0.6f);
 
         Input.SetKey(KeyCode.LeftShift, true); // debug cash, which also skips to wave 1
         Press(KeyCode.Return);

@@ -14,17 +14,6 @@ public class StoreTests : GameTest
 
     static bool StoreMusicPlays => State.AudioController.GetComponents<AudioSource>().Single(s => s.clip == State.AudioController.clip_store_music).isPlaying;
 
-    // Opens the store and buys the first weapon, the Peashooter, into the empty second slot.
-    static void BuyPeashooter()
-    {
-        WalkToStore();
-        Press("A 1");
-        Press("A 1", 1.2f);
-        Tap("Horizontal", 1);
-        Press("A 1");
-        Run(0.6f);
-    }
-
     [Fact]
     public void AtTheStoreAOpensItWithMusicAndHoldingABuysTheShownWeaponIntoAChosenSlot()
     {
